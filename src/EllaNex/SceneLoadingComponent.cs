@@ -1,0 +1,14 @@
+using UnityEngine;
+
+  namespace EllaNex{
+public class SceneLoadingComponent : MonoBehaviour {
+	public string sceneLoading;
+	// Use this for initialization
+	void Start () {
+		
+	}
+	public void LoadScene(){
+		SceneLoadingHandler.LoadScene (sceneLoading,true);
+	}
+}
+}

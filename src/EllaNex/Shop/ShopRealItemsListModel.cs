@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.Events;
+
+namespace EllaNex.Shop
+{
+    public class ShopRealItemsListModel : MonoBehaviour
+    {
+        public ShopRealItemModel[] items;
+    }
+}

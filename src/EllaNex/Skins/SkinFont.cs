@@ -1,0 +1,11 @@
+using System;
+using UnityEngine;
+
+namespace EllaNex.Skins
+{
+    [Serializable]
+    public class SkinFont : Skin
+    {
+        public Font FontType;
+    }
+}
