@@ -30,7 +30,7 @@ public class SlotMachineDialog : Dialog
         base.Start();
         buttonLabel.text = LanguageManager.Get("SpinButton");
         rewardAmount = ConfigController.Instance.CoinsForDaily;
-        if (dialogType == DialogType.SlotChapter)
+        if (dialogType == DialogType.SlotChapter.ToString())
             rewardAmount = ConfigController.Instance.CoinsForChapter;
         if (share != null)
             share.gameObject.SetActive(false);

@@ -12,6 +12,7 @@ namespace CoreGameWords
 		#region IAP
 		public override void OnBuy()
 		{
+			Purchaser.instance.BuyProduct(productID);
 		}
 		
 		public override void OnBuyProduct()

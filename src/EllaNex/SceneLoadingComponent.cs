@@ -8,7 +8,7 @@ public class SceneLoadingComponent : MonoBehaviour {
 		
 	}
 	public void LoadScene(){
-		SceneLoadingHandler.LoadScene (sceneLoading,true);
+		CUtils.LoadScene (sceneLoading,true);
 	}
 }
 }

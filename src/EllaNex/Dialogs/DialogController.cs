@@ -57,6 +57,23 @@ namespace EllaNex.Dialogs
 
         }
 
+        public Dialog ShowDialog(DialogType type, DialogShow option = DialogShow.STACK, params object[] optionalParams)
+        {
+            return ShowDialog(type.ToString(), option, optionalParams);
+        }
+
+        public void ShowYesNoDialog(string title, string message, Action onYes, Action onNo, DialogShow option = DialogShow.STACK)
+        {
+            YesNoDialog dialog = ShowDialog("YesNo", option) as YesNoDialog;
+            if (dialog == null) return;
+
+            dialog.onYesClick = onYes;
+            dialog.onNoClick = onNo;
+            // A null text keeps the prefab's own.
+            if (title != null && dialog.title != null) dialog.title.text = title;
+            if (message != null && dialog.message != null) dialog.message.text = message;
+        }
+
         public Dialog ShowDialog(Dialog dialog, DialogShow option = DialogShow.STACK, params object[] optionalParams)
         {
             if (dialog == null) return null;

@@ -37,7 +37,7 @@ namespace EllaNex.FirebaseSDK
         
 		static void LoadRemoteConfig()
 		{
-			if (Utils.Utils.GetPlayServicesState() != Utils.Utils.PlayServicesState.Avaliable)
+			if (Utils.Utils.GetPlayServicesState() != Utils.Utils.PlayServicesState.Available)
 			{
 				Debug.Log("FirebaseRemoteConfigManager failed to load. Play servises is not avaliable");
 				Instance.OnInitActions.Invoke();
@@ -68,7 +68,7 @@ namespace EllaNex.FirebaseSDK
         
 		public static void UpdateRemoteConfig()
 		{
-			if (Utils.Utils.GetPlayServicesState() != Utils.Utils.PlayServicesState.Avaliable)
+			if (Utils.Utils.GetPlayServicesState() != Utils.Utils.PlayServicesState.Available)
 			{
 				Debug.Log("FirebaseRemoteConfigManager failed to update. Play servises is not avaliable");
 				return;
@@ -81,6 +81,8 @@ namespace EllaNex.FirebaseSDK
 		private static void UpdateComplete(Task fetchTask)
 		{
 			FirebaseRemoteConfig.ActivateFetched();
+			if (ConfigUpdatedEvent != null)
+				ConfigUpdatedEvent();
 		}
 
 		/// <summary>

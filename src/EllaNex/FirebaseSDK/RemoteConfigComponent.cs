@@ -1,6 +1,7 @@
 using System.ComponentModel;
 using System.Reflection;
 using UnityEngine;
+using Component = UnityEngine.Component;
 
 namespace EllaNex.FirebaseSDK
 {

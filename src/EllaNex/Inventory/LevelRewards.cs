@@ -107,6 +107,7 @@ namespace EllaNex.Inventory
                         InventoryManager.AddItem(rewards.r[i].i,rewards.r[i].a);
                     }
                 }
+                SaveStorageManager.SetInt("ns"+(lvlID+1), stars);
             }
         }
     }

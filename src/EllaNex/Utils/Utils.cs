@@ -5,6 +5,17 @@ namespace EllaNex.Utils
 {
     public class Utils
     {
+        public enum PlayServicesState
+        {
+            Null,
+            Available,
+            Service_missing,
+            UpdateRequired,
+            ServiceDisabled,
+            Invalid,
+            Updating
+        }
+
         public static PlayServicesState GetPlayServicesState()
         {
             // Calls Google Play services through JNI, so this works only in an Android player.

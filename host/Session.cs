@@ -1,0 +1,243 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+namespace Host
+{
+    /// <summary>
+    /// One run of the game: the options, the scene table, the frame loop and the player's commands.
+    /// </summary>
+    public class Session
+    {
+        readonly TextWriter output;
+        readonly string[] args;
+
+        public Session(string[] args, TextWriter output)
+        {
+            this.args = args;
+            this.output = output;
+        }
+
+        string Option(string name)
+        {
+            int i = Array.IndexOf(args, name);
+            return i >= 0 && i + 1 < args.Length ? args[i + 1] : null;
+        }
+
+        public void Start()
+        {
+            Application.persistentDataPath = Path.GetFullPath(Option("--data") ?? "data");
+            Directory.CreateDirectory(Application.persistentDataPath);
+            Debug.isDebugBuild = args.Contains("--debug");
+            if (args.Contains("--offline"))
+            {
+                Application.internetReachability = NetworkReachability.NotReachable;
+            }
+            Stubs.Servers.GameServers.dataPath = Application.persistentDataPath;
+            Facebook.Unity.FB.LocalUserId = Option("--fb-user");
+            Firebase.RemoteConfig.FirebaseRemoteConfig.LocalFile = Option("--remote-config");
+
+            Scenes.Register();
+            Engine.LoadFirstScene(0);
+            // The splash scene loads the services, then moves on by itself.
+            for (int i = 0; i < 600 && SceneManager.GetActiveScene().buildIndex == 0; i++)
+            {
+                Engine.RunFrame();
+            }
+            Settle();
+        }
+
+        void Settle()
+        {
+            Engine.Run(0.5f);
+        }
+
+        /// <summary>
+        /// Runs one command; false once the player quits.
+        /// </summary>
+        public bool Execute(string line)
+        {
+            string[] words = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0)
+            {
+                return true;
+            }
+            string rest = line.Trim().Substring(words[0].Length).Trim();
+            try
+            {
+                switch (words[0])
+                {
+                    case "show":
+                        Show();
+                        break;
+                    case "click":
+                        Click(rest);
+                        break;
+                    case "call":
+                        Call(words.Skip(1).ToArray());
+                        break;
+                    case "key":
+                        Input.SetKeyDown((KeyCode) Enum.Parse(typeof(KeyCode), rest));
+                        Engine.RunFrame();
+                        Settle();
+                        break;
+                    case "word":
+                        Word(rest);
+                        break;
+                    case "wait":
+                        Engine.Run(float.Parse(rest, CultureInfo.InvariantCulture));
+                        break;
+                    case "popup":
+                        TheNextFlow.UnityPlugins.MobileNativePopups.Answer(rest == "yes");
+                        Settle();
+                        break;
+                    case "link":
+                        Firebase.DynamicLinks.DynamicLinks.Open(rest);
+                        Settle();
+                        break;
+                    case "quit":
+                        return false;
+                    default:
+                        output.WriteLine("unknown command: " + words[0]);
+                        break;
+                }
+            }
+            catch (Exception e)
+            {
+                output.WriteLine("error: " + e.Message);
+            }
+            if (Application.quitRequested)
+            {
+                output.WriteLine("quit");
+                return false;
+            }
+            return true;
+        }
+
+        static string PathOf(Transform t)
+        {
+            string path = t.gameObject.name.Replace("(Clone)", "");
+            for (Transform p = t.parent; p != null; p = p.parent)
+            {
+                path = p.gameObject.name.Replace("(Clone)", "") + "/" + path;
+            }
+            return path;
+        }
+
+        static IEnumerable<Transform> All()
+        {
+            List<Transform> todo = Engine.RootObjects.Select(g => g.transform).ToList();
+            for (int i = 0; i < todo.Count; i++)
+            {
+                yield return todo[i];
+                foreach (Transform child in todo[i])
+                {
+                    todo.Add(child);
+                }
+            }
+        }
+
+        void Show()
+        {
+            output.WriteLine("scene: " + SceneManager.GetActiveScene().name);
+            DialogController controller = DialogController.instance;
+            if (controller != null && controller.dialogs.Count > 0)
+            {
+                output.WriteLine("dialogs: " + string.Join(", ", Enumerable.Reverse(controller.dialogs).Select(d => d.dialogType)));
+            }
+            foreach (Transform t in All())
+            {
+                if (!t.gameObject.activeInHierarchy)
+                {
+                    continue;
+                }
+                Text text = t.GetComponent<Text>();
+                if (text != null && text.enabled && !string.IsNullOrEmpty(text.text))
+                {
+                    output.WriteLine("  " + PathOf(t) + " = \"" + text.text.Replace("\n", "\\n") + "\"");
+                }
+                Button button = t.GetComponent<Button>();
+                if (button != null && button.interactable)
+                {
+                    output.WriteLine("  [" + PathOf(t) + "]");
+                }
+            }
+        }
+
+        static GameObject Find(string path)
+        {
+            return All().Where(t => PathOf(t) == path || PathOf(t).EndsWith("/" + path))
+                .OrderByDescending(t => t.gameObject.activeInHierarchy)
+                .Select(t => t.gameObject).FirstOrDefault();
+        }
+
+        void Click(string path)
+        {
+            GameObject go = Find(path);
+            Button button = go != null ? go.GetComponent<Button>() : null;
+            if (button == null || !go.activeInHierarchy || !button.interactable)
+            {
+                output.WriteLine("no button: " + path);
+                return;
+            }
+            button.onClick.Invoke();
+            Settle();
+        }
+
+        void Call(string[] words)
+        {
+            int dot = words[0].LastIndexOf('.');
+            string typeName = words[0].Substring(0, dot);
+            string methodName = words[0].Substring(dot + 1);
+            Type type = typeof(GameLoader).Assembly.GetTypes().FirstOrDefault(t => t.Name == typeName || t.FullName == typeName);
+            if (type == null)
+            {
+                output.WriteLine("no type: " + typeName);
+                return;
+            }
+            string[] args = words.Skip(1).ToArray();
+            MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static)
+                .FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == args.Length);
+            if (method == null)
+            {
+                output.WriteLine("no method: " + words[0]);
+                return;
+            }
+            object target = null;
+            if (!method.IsStatic)
+            {
+                target = All().Select(t => t.GetComponent(type)).Where(c => c != null)
+                    .OrderByDescending(c => c.gameObject.activeInHierarchy).FirstOrDefault();
+                if (target == null)
+                {
+                    output.WriteLine("no " + typeName + " in the scene");
+                    return;
+                }
+            }
+            ParameterInfo[] parameters = method.GetParameters();
+            object[] values = new object[args.Length];
+            for (int i = 0; i < args.Length; i++)
+            {
+                Type p = parameters[i].ParameterType;
+                values[i] = p.IsEnum ? Enum.Parse(p, args[i]) : Convert.ChangeType(args[i], p, CultureInfo.InvariantCulture);
+            }
+            object result = method.Invoke(target, values);
+            if (method.ReturnType != typeof(void))
+            {
+                output.WriteLine(Convert.ToString(result, CultureInfo.InvariantCulture));
+            }
+            Settle();
+        }
+
+        void Word(string letters)
+        {
+            // Filled in with the letter wheel's tiles.
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace EllaNex.FacebookSocial.Model
+{
+    [Serializable]
+    public class PictureData
+    {
+        public string url;
+    }
+}

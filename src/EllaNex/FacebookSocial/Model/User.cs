@@ -1,0 +1,9 @@
+using System;
+
+namespace EllaNex.FacebookSocial.Model
+{
+    [Serializable]
+    public class User
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace EllaNex.Ratings
+{
+    public enum LeaderboardTab
+    {
+        Global,
+        Friends
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace EllaNex.Shop
+{
+    [Serializable]
+    public class ShopItemList
+    {
+        public string ListName;
+        public ShopItem[] Items;
+    }
+}
