@@ -20,6 +20,11 @@ namespace UnityEngine
         {
             return gameObject.GetComponent<T>();
         }
+
+        public Component GetComponent(System.Type type)
+        {
+            return gameObject.GetComponent(type);
+        }
     }
 
     public class Behaviour : Component

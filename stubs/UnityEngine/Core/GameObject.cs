@@ -117,6 +117,18 @@ namespace UnityEngine
             return default(T);
         }
 
+        public Component GetComponent(Type type)
+        {
+            foreach (Component c in components)
+            {
+                if (type.IsInstanceOfType(c))
+                {
+                    return c;
+                }
+            }
+            return null;
+        }
+
         // Calls the method on every MonoBehaviour of an active object.
         public void SendMessage(string methodName, object value = null)
         {

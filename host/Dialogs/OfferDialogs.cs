@@ -1,0 +1,14 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Host
+{
+    public static class OfferDialogs
+    {
+        public static List<Dialog> Make()
+        {
+            List<Dialog> dialogs = new List<Dialog>();
+            return dialogs;
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace Host
+{
+    public static class ChallengeScene
+    {
+        public static void Build()
+        {
+            Scenes.Basics();
+        }
+    }
+}
