@@ -17,13 +17,21 @@ public static class CUtils
     public static void LoadScene(int buildIndex, bool fader = false)
     {
         sceneHistory.Add(SceneManager.GetActiveScene().buildIndex);
-        SceneManager.LoadScene(buildIndex);
+        Load(buildIndex);
     }
 
     public static void LoadScene(string sceneName, bool fader = false)
     {
         sceneHistory.Add(SceneManager.GetActiveScene().buildIndex);
+        Time.timeScale = 1f;
         SceneManager.LoadScene(sceneName);
+    }
+
+    // The new scene opens with no dialog, so scaled time runs again even when a dialog was open.
+    private static void Load(int buildIndex)
+    {
+        Time.timeScale = 1f;
+        SceneManager.LoadScene(buildIndex);
     }
 
     public static void LoadPreviousScene(bool fader = false)
@@ -34,12 +42,12 @@ public static class CUtils
         }
         int buildIndex = sceneHistory[sceneHistory.Count - 1];
         sceneHistory.RemoveAt(sceneHistory.Count - 1);
-        SceneManager.LoadScene(buildIndex);
+        Load(buildIndex);
     }
 
     public static void ReloadScene(bool fader = false)
     {
-        SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex);
+        Load(SceneManager.GetActiveScene().buildIndex);
     }
 
     /// <summary>
