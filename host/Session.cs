@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -97,6 +98,9 @@ namespace Host
                         TheNextFlow.UnityPlugins.MobileNativePopups.Answer(rest == "yes");
                         Settle();
                         break;
+                    case "gift":
+                        Stubs.Servers.GameServers.AddAppRequest(words[1], string.Join(" ", words.Skip(2)), "gift");
+                        break;
                     case "link":
                         Firebase.DynamicLinks.DynamicLinks.Open(rest);
                         Settle();
@@ -110,7 +114,7 @@ namespace Host
             }
             catch (Exception e)
             {
-                output.WriteLine("error: " + e.Message);
+                output.WriteLine("error: " + (e.InnerException ?? e).Message);
             }
             if (Application.quitRequested)
             {
@@ -186,7 +190,7 @@ namespace Host
                 output.WriteLine("no button: " + path);
                 return;
             }
-            button.onClick.Invoke();
+            button.OnPointerClick(new PointerEventData(null));
             Settle();
         }
 

@@ -135,11 +135,10 @@ public class MailDialog : Dialog
                         CPlayerPrefs.SetString(item.from.id, System.DateTime.Now.ToString());
                         CurrencyController.CreditBalance(ConfigController.Instance.friendGiftCoins, CurrencyController.REASON.reward, "friendGift");
                         EffectsController.AddCoins(5, view.sendRequest.transform.position, 0, -0.4f);
-                        CoroutineManager.Instance.StartCoroutine(LoadData("https://graph.facebook.com/me/apprequests?" + 
-                            "access_token=" +
+                        CoroutineManager.Instance.StartCoroutine(LoadData("https://graph.facebook.com/" + 
                             view.id + 
-                            "?" +
-                            AccessToken.CurrentAccessToken +
+                            "?access_token=" +
+                            AccessToken.CurrentAccessToken.TokenString +
                             "&method=DELETE"));
                         // The row is destroyed at once, without waiting for the delete request.
                         Destroy(view.gameObject);
