@@ -42,6 +42,8 @@ namespace Host
             }
             Stubs.Servers.GameServers.dataPath = Application.persistentDataPath;
             Facebook.Unity.FB.LocalUserId = Option("--fb-user");
+            // The game was opened from a Facebook app link.
+            Facebook.Unity.FB.PendingAppLink = Option("--app-link") ?? "";
             Firebase.RemoteConfig.FirebaseRemoteConfig.LocalFile = Option("--remote-config");
 
             Scenes.Register();
@@ -87,6 +89,9 @@ namespace Host
                         Input.SetKeyDown((KeyCode) Enum.Parse(typeof(KeyCode), rest));
                         Engine.RunFrame();
                         Settle();
+                        break;
+                    case "type":
+                        TypeText(words[1], rest.Substring(words[1].Length).Trim());
                         break;
                     case "word":
                         Word(rest);
@@ -194,6 +199,18 @@ namespace Host
             Settle();
         }
 
+        void TypeText(string path, string text)
+        {
+            GameObject go = Find(path);
+            InputField field = go != null ? go.GetComponent<InputField>() : null;
+            if (field == null)
+            {
+                output.WriteLine("no input field: " + path);
+                return;
+            }
+            field.text = text;
+        }
+
         void Call(string[] words)
         {
             int dot = words[0].LastIndexOf('.');
@@ -229,6 +246,12 @@ namespace Host
             for (int i = 0; i < args.Length; i++)
             {
                 Type p = parameters[i].ParameterType;
+                if (p == typeof(PointerEventData))
+                {
+                    // A drag: the finger moved this far across the screen since the last frame.
+                    values[i] = new PointerEventData(null) { delta = new Vector2(float.Parse(args[i], CultureInfo.InvariantCulture), 0) };
+                    continue;
+                }
                 values[i] = p.IsEnum ? Enum.Parse(p, args[i]) : Convert.ChangeType(args[i], p, CultureInfo.InvariantCulture);
             }
             object result = method.Invoke(target, values);
@@ -239,9 +262,35 @@ namespace Host
             Settle();
         }
 
+        /// <summary>
+        /// A finger pressed on the first letter's tile, dragged over each next one, lifted on the last.
+        /// </summary>
         void Word(string letters)
         {
-            // Filled in with the letter wheel's tiles.
+            if (Pan.instance == null)
+            {
+                output.WriteLine("no letter wheel");
+                return;
+            }
+            List<SymbolObject> tiles = new List<SymbolObject>();
+            foreach (char letter in letters.ToUpperInvariant())
+            {
+                SymbolObject tile = Pan.instance.symbols.FirstOrDefault(s => s.textObject.text == letter.ToString() && !tiles.Contains(s));
+                if (tile == null)
+                {
+                    output.WriteLine("no letter: " + letter);
+                    return;
+                }
+                tiles.Add(tile);
+            }
+            foreach (SymbolObject tile in tiles)
+            {
+                Input.SetMouse(true, tile.transform.position);
+                Engine.RunFrame();
+            }
+            Input.SetMouse(false, tiles[tiles.Count - 1].transform.position);
+            Engine.RunFrame();
+            Settle();
         }
     }
 }
