@@ -106,6 +106,10 @@ namespace Host
                     case "gift":
                         Stubs.Servers.GameServers.AddAppRequest(words[1], string.Join(" ", words.Skip(2)), "gift");
                         break;
+                    case "pick":
+                        // The friends the player ticks in Facebook's request dialog.
+                        Facebook.Unity.FB.RequestRecipients = words.Skip(1).ToList();
+                        break;
                     case "link":
                         Firebase.DynamicLinks.DynamicLinks.Open(rest);
                         Settle();

@@ -36,7 +36,7 @@ namespace Game.Tests
             return dir;
         }
 
-        public GameRun(params string[] options) : this(NewData(), options)
+        public GameRun() : this(NewData())
         {
         }
 

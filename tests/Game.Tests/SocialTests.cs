@@ -1,0 +1,118 @@
+using System.Collections.Generic;
+using System.IO;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Facebook rewards, gifts, invites, leaderboard and cloud save, against the server stand-in.
+    /// </summary>
+    public class SocialTests
+    {
+        const string Servers = "Stubs.Servers.GameServers";
+
+        // A data folder whose server stand-in holds a gift from the friend Ann (f1).
+        static string WithFriend()
+        {
+            GameRun setup = new GameRun();
+            setup.Static(Servers, "AddAppRequest", "f1", "Ann", "gift");
+            return setup.Data;
+        }
+
+        // From Home: wins the first level, then goes back Home through the pause dialog.
+        static void WinLevel(GameRun g)
+        {
+            g.Do("click Home/Play");
+            g.Do("key Escape");
+            MenuTests.Solve(g);
+            g.Do("click Win/Next");
+            g.Do("click Canvas/Pause");
+            g.Do("click Pause/Home");
+        }
+
+        [Fact]
+        public void Job26_FacebookLabelsAndLoginRewardPaidOnce()
+        {
+            GameRun g = new GameRun(GameRun.NewData(), "--fb-user", "u1");
+            string offer = g.Do("show");
+            Assert.Contains("dialogs: Bonus", offer);
+            Assert.Contains("Bonus/Count = \"+200\"", offer);
+            Assert.Equal(700, g.Coins());
+            g.Do("click Bonus/Ok");
+            string home = MenuTests.Home(g).Do("show");
+            Assert.Contains("Home/FacebookId = \"Your id: u1\"", home);
+            Assert.Contains("Home/LoginBonus = \"+200\"", home);
+            Assert.DoesNotContain("dialogs: Bonus", new GameRun(g.Data, "--fb-user", "u1").Do("show"));
+        }
+
+        [Fact]
+        public void Job27_GiftCollectedAndFriendGiftOnCooldown()
+        {
+            GameRun g = new GameRun(WithFriend(), "--fb-user", "u1");
+            g.Do("click FreeCoinsOffer/Play");
+            string mail = g.Do("show");
+            Assert.Contains("dialogs: Mail", mail);
+            Assert.Contains("Mail/Gifts/FacebookTopUser/Name = \"Ann\"", mail);
+            int coins = g.Coins();
+            g.Do("click Gifts/FacebookTopUser/Send");
+            Assert.Equal(coins + 60, g.Coins());
+            Assert.DoesNotContain("Gifts/FacebookTopUser", g.Do("show"));
+
+            ((List<string>) g.Static("Facebook.Unity.FB", "RequestRecipients")).Add("f1");
+            g.Do("click Content/FacebookTopUser/Send");
+            string friends = g.Do("show");
+            Assert.Contains("Content/FacebookTopUser/Send/Text = \"23h.\"", friends);
+            Assert.DoesNotContain("[Canvas/Dialogs/Mail/Friends/Content/FacebookTopUser/Send]", friends);
+        }
+
+        [Fact]
+        public void Job28_InviteCountsFriendsAndNeedsConnection()
+        {
+            GameRun g = MenuTests.Home(new GameRun(WithFriend(), "--fb-user", "u1"), false);
+            g.Do("click Home/Invite");
+            Assert.Contains("Invite/InvitedCount = \"1 friends invited\"", g.Do("show"));
+
+            GameRun offline = MenuTests.Home(new GameRun(GameRun.NewData(), "--offline"));
+            offline.Do("click Home/Invite");
+            Assert.Contains("dialogs: CheckConnection", offline.Do("show"));
+        }
+
+        [Fact]
+        public void Job29_LeaderboardTabsAndOwnScore()
+        {
+            string data = WithFriend();
+            GameRun g = new GameRun(data, "--fb-user", "u1");
+            g.Static(Servers, "Answer", "http://localhost/ratings/raiting_new_result.php?uid=f1&player_name=Ann&global_result=50", null);
+            g.Static(Servers, "Answer", "http://localhost/ratings/raiting_new_result.php?uid=b2&player_name=Bob&global_result=40", null);
+            g.Do("click FreeCoinsOffer/Play");
+            g.Do("key Escape");
+            WinLevel(g);
+            g.Do("click Home/Leaderboard");
+            string global = g.Do("show");
+            Assert.Contains("Players/TopPlayer/Name = \"Bob\"", global);
+            Assert.Contains("Players/TopPlayerUser/Name = \"User u1\"", global);
+            Assert.Contains("Players/TopPlayerUser/Place = \"3.\"", global);
+            g.Do("click Leaderboard/Friends");
+            string friends = g.Do("show");
+            Assert.Contains("Players/TopPlayer/Name = \"Ann\"", friends);
+            Assert.DoesNotContain("Bob", friends);
+            Assert.Contains("Players/TopPlayerUser/Place = \"2.\"", friends);
+        }
+
+        // The cloud save of SyncPlayer: a second phone of the same player takes the further save.
+        [Fact]
+        public void Job30_CloudSaveFurtherSideWins()
+        {
+            GameRun first = MenuTests.Home(new GameRun(GameRun.NewData(), "--fb-user", "u1"));
+            WinLevel(first);
+            int coins = first.Coins();
+
+            string phone = GameRun.NewData();
+            File.Copy(Path.Combine(first.Data, "servers.json"), Path.Combine(phone, "servers.json"));
+            GameRun second = new GameRun(phone, "--fb-user", "u1");
+            Assert.Contains("scene: Menu", second.Do("show"));
+            Assert.Equal(1, (int) second.Static("Prefs", "get_unlockedLevel"));
+            Assert.Equal(coins, second.Coins());
+        }
+    }
+}
