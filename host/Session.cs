@@ -170,24 +170,37 @@ namespace Host
                 {
                     continue;
                 }
+                string path = PathOf(t);
                 Text text = t.GetComponent<Text>();
                 if (text != null && text.enabled && !string.IsNullOrEmpty(text.text))
                 {
-                    output.WriteLine("  " + PathOf(t) + " = \"" + text.text.Replace("\n", "\\n") + "\"");
+                    output.WriteLine("  " + path + " = \"" + text.text.Replace("\n", "\\n") + "\"");
                 }
                 Button button = t.GetComponent<Button>();
                 if (button != null && button.interactable)
                 {
-                    output.WriteLine("  [" + PathOf(t) + "]");
+                    output.WriteLine("  [" + path + "]");
                 }
             }
         }
 
+        // "PATH#N" is the N-th of several objects with that path, in the order show lists them.
         static GameObject Find(string path)
         {
-            return All().Where(t => PathOf(t) == path || PathOf(t).EndsWith("/" + path))
-                .OrderByDescending(t => t.gameObject.activeInHierarchy)
-                .Select(t => t.gameObject).FirstOrDefault();
+            int n = 1;
+            int hash = path.LastIndexOf('#');
+            if (hash > 0 && int.TryParse(path.Substring(hash + 1), out n))
+            {
+                path = path.Substring(0, hash);
+            }
+            else
+            {
+                n = 1;
+            }
+            List<Transform> matches = All().Where(t => PathOf(t) == path || PathOf(t).EndsWith("/" + path)).ToList();
+            List<Transform> active = matches.Where(t => t.gameObject.activeInHierarchy).ToList();
+            List<Transform> pick = active.Count > 0 ? active : matches;
+            return n <= pick.Count ? pick[n - 1].gameObject : null;
         }
 
         void Click(string path)
@@ -215,6 +228,13 @@ namespace Host
             field.text = text;
         }
 
+        // A params array left empty.
+        static bool IsParams(MethodInfo method, int count)
+        {
+            ParameterInfo[] parameters = method.GetParameters();
+            return parameters.Length == count + 1 && parameters[count].IsDefined(typeof(ParamArrayAttribute), false);
+        }
+
         void Call(string[] words)
         {
             int dot = words[0].LastIndexOf('.');
@@ -228,7 +248,7 @@ namespace Host
             }
             string[] args = words.Skip(1).ToArray();
             MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static)
-                .FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == args.Length);
+                .FirstOrDefault(m => m.Name == methodName && (m.GetParameters().Length == args.Length || IsParams(m, args.Length)));
             if (method == null)
             {
                 output.WriteLine("no method: " + words[0]);
@@ -246,7 +266,11 @@ namespace Host
                 }
             }
             ParameterInfo[] parameters = method.GetParameters();
-            object[] values = new object[args.Length];
+            object[] values = new object[parameters.Length];
+            if (parameters.Length > args.Length)
+            {
+                values[args.Length] = Array.CreateInstance(parameters[args.Length].ParameterType.GetElementType(), 0);
+            }
             for (int i = 0; i < args.Length; i++)
             {
                 Type p = parameters[i].ParameterType;

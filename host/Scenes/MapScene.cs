@@ -31,6 +31,10 @@ namespace Host
             world.contentGroup.spacing = 200f;
             world.mainContent = world.contentGroup.gameObject.AddComponent<RectTransform>();
             Host.Build.Node<Button>("Home", map).gameObject.AddComponent<ButtonPlay>();
+
+            ButtonDialogShow slot = Host.Build.Node<ButtonDialogShow>("ChapterSlot", map);
+            slot.dialogType = DialogType.SlotChapter;
+            slot.gameObject.AddComponent<Button>().onClick.AddPersistentListener(slot, "OnClick");
         }
     }
 }

@@ -193,7 +193,9 @@ namespace Game.Tests
         public void Job21_SlotMachineSpinsThenPays()
         {
             GameRun g = Home();
-            Open(g, "SlotChapter");
+            g.Do("click DailyBonus/Claim");
+            g.Do("click Home/Chapters");
+            g.Do("click Map/ChapterSlot");
             g.Do("click SlotChapter/Ok");
             Assert.Equal("Claim", Text(g.Do("show"), "SlotChapter/Ok/Text"));
             int coins = g.Coins();
