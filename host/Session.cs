@@ -235,6 +235,7 @@ namespace Host
             return parameters.Length == count + 1 && parameters[count].IsDefined(typeof(ParamArrayAttribute), false);
         }
 
+        // Only public members: what a scene's inspector can wire.
         void Call(string[] words)
         {
             int dot = words[0].LastIndexOf('.');
@@ -247,7 +248,7 @@ namespace Host
                 return;
             }
             string[] args = words.Skip(1).ToArray();
-            MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static)
+            MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
                 .FirstOrDefault(m => m.Name == methodName && (m.GetParameters().Length == args.Length || IsParams(m, args.Length)));
             if (method == null)
             {

@@ -20,17 +20,10 @@ namespace Host
             };
         }
 
-        static Button Labeled(GameObject parent, string name, string text, Object target = null, string method = null)
-        {
-            Button button = Build.Button(parent, name, target, method);
-            Build.Label(button.gameObject, "Text", text);
-            return button;
-        }
-
         // A button whose own behaviour (a MyButton) handles the click.
         static T Labeled<T>(GameObject parent, string name, string text) where T : Component
         {
-            return Labeled(parent, name, text).gameObject.AddComponent<T>();
+            return Build.LabeledButton(parent, name, text).gameObject.AddComponent<T>();
         }
 
         static Dialog Win()
@@ -44,7 +37,7 @@ namespace Host
             dialog.chapterProgressBar = Build.Node<Slider>("ChapterProgressBar", dialog.gameObject);
             dialog.chapterProgressAnimTime = 0.5f;
             dialog.complimentsKeys = new[] { "WinWellDone", "WinBrilliant", "WinFantastic" };
-            Labeled(dialog.gameObject, "Next", "Next", dialog, "NextClick");
+            Build.LabeledButton(dialog.gameObject, "Next", "Next", dialog, "NextClick");
             return dialog;
         }
 
@@ -67,8 +60,8 @@ namespace Host
             YesNoDialog dialog = DialogPrefabs.New<YesNoDialog>("YesNo");
             dialog.title = Build.Label(dialog.gameObject, "Title", "Are you sure?");
             dialog.message = Build.Label(dialog.gameObject, "Message");
-            Labeled(dialog.gameObject, "Yes", "Yes", dialog, "OnYesClick");
-            Labeled(dialog.gameObject, "No", "No", dialog, "OnNoClick");
+            Build.LabeledButton(dialog.gameObject, "Yes", "Yes", dialog, "OnYesClick");
+            Build.LabeledButton(dialog.gameObject, "No", "No", dialog, "OnNoClick");
             return dialog;
         }
 
@@ -101,9 +94,9 @@ namespace Host
             RateDialog dialog = DialogPrefabs.New<RateDialog>("Rate");
             Build.Set(dialog, "rateText", Build.Label(dialog.gameObject, "Text", "Enjoying the game? Please rate it!"));
             // Rate and Later get their listeners in RateDialog.Start.
-            Build.Set(dialog, "apply", Labeled(dialog.gameObject, "Rate", "Rate"));
-            Build.Set(dialog, "later", Labeled(dialog.gameObject, "Later", "Later"));
-            Build.Set(dialog, "deny", Labeled(dialog.gameObject, "No", "No, thanks", dialog, "Close"));
+            Build.Set(dialog, "apply", Build.LabeledButton(dialog.gameObject, "Rate", "Rate"));
+            Build.Set(dialog, "later", Build.LabeledButton(dialog.gameObject, "Later", "Later"));
+            Build.Set(dialog, "deny", Build.LabeledButton(dialog.gameObject, "No", "No, thanks", dialog, "Close"));
             return dialog;
         }
 
@@ -137,7 +130,7 @@ namespace Host
             Build.Set(dialog, "root", Build.Node("Gifts", dialog.gameObject));
             Build.Set(dialog, "prefab", row);
             // Exit gets its listener in MailDialog.Start.
-            Build.Set(dialog, "exit", Labeled(dialog.gameObject, "Exit", "Close"));
+            Build.Set(dialog, "exit", Build.LabeledButton(dialog.gameObject, "Exit", "Close"));
             FacebookTopUsers friends = Build.Node<FacebookTopUsers>("Friends", dialog.gameObject);
             friends.userPrefab = row;
             friends.content = Build.Node("Content", friends.gameObject).transform;
@@ -158,7 +151,7 @@ namespace Host
             CheckConnectionDialog dialog = DialogPrefabs.New<CheckConnectionDialog>("CheckConnection");
             Build.Set(dialog, "errorConnectionText", Build.Label(dialog.gameObject, "Text", "No internet connection"));
             // Its listener is added in CheckConnectionDialog.Start.
-            Build.Set(dialog, "gotIt", Labeled(dialog.gameObject, "GotIt", "Got it"));
+            Build.Set(dialog, "gotIt", Build.LabeledButton(dialog.gameObject, "GotIt", "Got it"));
             return dialog;
         }
 
@@ -168,7 +161,7 @@ namespace Host
             Build.Label(dialog.gameObject, "Title", "How to play");
             Build.Label(dialog.gameObject, "Connect", "Swipe across the letters to make a word");
             Build.Label(dialog.gameObject, "ExtraWord", "Extra words fill the prize box");
-            Labeled(dialog.gameObject, "Ok", "OK", dialog, "Close");
+            Build.LabeledButton(dialog.gameObject, "Ok", "OK", dialog, "Close");
             return dialog;
         }
 
@@ -187,8 +180,8 @@ namespace Host
             Dialog dialog = DialogPrefabs.New<Dialog>("Leaderboard");
             Leaderboard board = dialog.gameObject.AddComponent<Leaderboard>();
             Build.Label(dialog.gameObject, "Title", "Leaderboard");
-            Labeled(dialog.gameObject, "Global", "Global", board, "ShowGlobalRatings");
-            Labeled(dialog.gameObject, "Friends", "Friends", board, "ShowFriendsRatings");
+            Build.LabeledButton(dialog.gameObject, "Global", "Global", board, "ShowGlobalRatings");
+            Build.LabeledButton(dialog.gameObject, "Friends", "Friends", board, "ShowFriendsRatings");
             board.hintFB = Build.Label(dialog.gameObject, "HintFB", "Log in with Facebook to compete with friends").gameObject;
             board.container = Build.Node("Players", dialog.gameObject).transform;
             board.topPlayerPrefab = PlayerRow("TopPlayer");

@@ -19,16 +19,9 @@ namespace Host
             GameObject chest = Chest();
             return new List<Dialog>
             {
-                Shop(), StarterPack(), Sale(), BonusChest(chest), RetentionChest(chest), Bonus(), DailyBonus(),
+                Shop(), Offer<StarterPackDialog>("StarterPack", "Starter pack"), Offer<SaleDialog>("Sale", "Sale"), BonusChest(chest), RetentionChest(chest), Bonus(), DailyBonus(),
                 SlotChapter(), VideoReward()
             };
-        }
-
-        static Button Labeled(GameObject parent, string name, string text, Object target = null, string method = null)
-        {
-            Button button = Build.Button(parent, name, target, method);
-            Build.Label(button.gameObject, "Text", text);
-            return button;
         }
 
         // A shop row: picture, amount, discount and the buy button with its price.
@@ -80,26 +73,15 @@ namespace Host
             return dialog;
         }
 
-        // Apply and deny get their listeners in the dialog's Start.
-        static Dialog StarterPack()
+        // The starter pack and sale offers: apply and deny get their listeners in the dialog's Start.
+        static Dialog Offer<T>(string type, string title) where T : Dialog
         {
-            StarterPackDialog dialog = DialogPrefabs.New<StarterPackDialog>("StarterPack");
-            Build.Label(dialog.gameObject, "Title", "Starter pack");
+            T dialog = DialogPrefabs.New<T>(type);
+            Build.Label(dialog.gameObject, "Title", title);
             Build.Set(dialog, "starterText", Build.Label(dialog.gameObject, "Text"));
             Build.Set(dialog, "counter", Build.Label(dialog.gameObject, "Counter"));
-            Build.Set(dialog, "apply", Labeled(dialog.gameObject, "Buy", "Buy"));
-            Build.Set(dialog, "deny", Labeled(dialog.gameObject, "No", "No, thanks"));
-            return dialog;
-        }
-
-        static Dialog Sale()
-        {
-            SaleDialog dialog = DialogPrefabs.New<SaleDialog>("Sale");
-            Build.Label(dialog.gameObject, "Title", "Sale");
-            Build.Set(dialog, "starterText", Build.Label(dialog.gameObject, "Text"));
-            Build.Set(dialog, "counter", Build.Label(dialog.gameObject, "Counter"));
-            Build.Set(dialog, "apply", Labeled(dialog.gameObject, "Buy", "Buy"));
-            Build.Set(dialog, "deny", Labeled(dialog.gameObject, "No", "No, thanks"));
+            Build.Set(dialog, "apply", Build.LabeledButton(dialog.gameObject, "Buy", "Buy"));
+            Build.Set(dialog, "deny", Build.LabeledButton(dialog.gameObject, "No", "No, thanks"));
             return dialog;
         }
 
@@ -142,10 +124,10 @@ namespace Host
             dialog.avgSpinTime = 3;
             dialog.animationCurve = SpinCurve();
             dialog.chestTextures = ChestTextures();
-            dialog.spinButton = Labeled(dialog.gameObject, "Spin", "Spin", dialog, "OnSpinButtonClick");
+            dialog.spinButton = Build.LabeledButton(dialog.gameObject, "Spin", "Spin", dialog, "OnSpinButtonClick");
             dialog.rewardUI = Build.Node("Reward", dialog.gameObject);
             dialog.rewardAmount = Build.Label(dialog.rewardUI, "Amount");
-            Labeled(dialog.rewardUI, "Get", "Get", dialog, "OnGetButtonClick");
+            Build.LabeledButton(dialog.rewardUI, "Get", "Get", dialog, "OnGetButtonClick");
             dialog.rewardUI.SetActive(false);
             return dialog;
         }
@@ -175,10 +157,10 @@ namespace Host
             dialog.avgSpinTime = 3;
             dialog.animationCurve = SpinCurve();
             dialog.chestTextures = ChestTextures();
-            dialog.spinButton = Labeled(dialog.gameObject, "Spin", "Spin", dialog, "OnSpinButtonClick");
+            dialog.spinButton = Build.LabeledButton(dialog.gameObject, "Spin", "Spin", dialog, "OnSpinButtonClick");
             dialog.rewardUI = Build.Node("Reward", dialog.gameObject);
             dialog.rewardAmount = Build.Label(dialog.rewardUI, "Amount");
-            Labeled(dialog.rewardUI, "Get", "Get", dialog, "OnGetButtonClick");
+            Build.LabeledButton(dialog.rewardUI, "Get", "Get", dialog, "OnGetButtonClick");
             dialog.rewardUI.SetActive(false);
             return dialog;
         }
@@ -188,7 +170,7 @@ namespace Host
             DialogBonus dialog = DialogPrefabs.New<DialogBonus>("Bonus");
             dialog.titleText = Build.Label(dialog.gameObject, "Title", "Bonus");
             dialog.bonusCount = Build.Label(dialog.gameObject, "Count");
-            Labeled(dialog.gameObject, "Ok", "OK", dialog, "Close");
+            Build.LabeledButton(dialog.gameObject, "Ok", "OK", dialog, "Close");
             return dialog;
         }
 
@@ -226,13 +208,13 @@ namespace Host
 
             dialog.BuyPremiumUI = Build.Node("BuyPremium", dialog.gameObject);
             dialog.BonusDescriptions = new[] { Build.Label(dialog.BuyPremiumUI, "Description") };
-            Labeled(dialog.BuyPremiumUI, "Subscribe", "Subscribe", dialog, "OnBuyButtonClick");
+            Build.LabeledButton(dialog.BuyPremiumUI, "Subscribe", "Subscribe", dialog, "OnBuyButtonClick");
             dialog.BoughtPremiumUI = Build.Node("Subscribed", dialog.gameObject);
             Build.Label(dialog.BoughtPremiumUI, "Text", "Subscription active");
             dialog.BoughtPremiumUI.SetActive(false);
             dialog.SubscriptionProductID = ShopAssets.SubscriptionID;
 
-            Labeled(dialog.gameObject, "Claim", "Claim", dialog, "Claim");
+            Build.LabeledButton(dialog.gameObject, "Claim", "Claim", dialog, "Claim");
             return dialog;
         }
 
@@ -260,7 +242,7 @@ namespace Host
             VideoRewardDialog dialog = DialogPrefabs.New<VideoRewardDialog>("VideoReward");
             Build.Label(dialog.gameObject, "Title", "Watch a video for free coins");
             dialog.rewardAmountText = Build.Label(dialog.gameObject, "Amount");
-            Labeled(dialog.gameObject, "Watch", "Watch", dialog, "ShowVideo");
+            Build.LabeledButton(dialog.gameObject, "Watch", "Watch", dialog, "ShowVideo");
             DialogPrefabs.CloseButton(dialog);
             return dialog;
         }
