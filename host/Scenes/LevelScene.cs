@@ -40,7 +40,7 @@ namespace Host
             // Top bar.
             Host.Build.Button(canvas, "Pause").gameObject.AddComponent<ButtonPause>();
             Host.Build.Node<FieldLevelLabel>("Level", canvas).gameObject.AddComponent<Text>();
-            Text coins = Host.Build.Label(canvas, "Coins");
+            Text coins = Host.Build.Label(canvas, "Coins", "0");
             coins.gameObject.AddComponent<FieldCurrencyBallance>();
             coins.gameObject.AddComponent<Animator>();
             coins.gameObject.tag = "RubyBalance";

@@ -18,7 +18,7 @@ namespace Host
             Host.Build.Node<HomeController>("HomeController");
 
             GameObject home = Host.Build.Node("Home", canvas);
-            Text coins = Host.Build.Label(home, "Coins");
+            Text coins = Host.Build.Label(home, "Coins", "0");
             coins.gameObject.tag = "RubyBalance";
             coins.gameObject.AddComponent<FieldCurrencyBallance>();
             Host.Build.Label(home, "Brilliance").gameObject.AddComponent<FieldBrilianceLevel>();

@@ -31,6 +31,8 @@ namespace Host
         // Where the server stand-in answers.
         const string Server = "http://localhost/";
         const string AppId = "wordgame";
+        // SyncPlayer keeps its own record on the save server, apart from the save storage's.
+        const string SyncAppId = "wordgame-sync";
         const string ServerKey = "wordgame-server";
         const string PackageId = "com.example.words";
 
@@ -122,7 +124,7 @@ namespace Host
             // Step 4: the cloud save (it checks levels against the pack) and the daily challenge.
             GameObject sync = Service("SyncPlayer", false);
             SyncPlayer syncPlayer = sync.AddComponent<SyncPlayer>();
-            syncPlayer.app_id = AppId;
+            syncPlayer.app_id = SyncAppId;
             syncPlayer.server_key = ServerKey;
             syncPlayer.server_request_url = Server + "save/";
             syncPlayer.sceneAfterInGameSync = "Menu";

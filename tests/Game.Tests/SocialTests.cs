@@ -30,19 +30,27 @@ namespace Game.Tests
             g.Do("click Pause/Home");
         }
 
+        // A logged-in player past level 1 gains five friends: as the next start changes to Home,
+        // both friends tiers are paid, each with its Bonus dialog, and only once.
         [Fact]
-        public void Job26_FacebookLabelsAndLoginRewardPaidOnce()
+        public void Job26_FacebookLabelsLoginAndFriendsRewardsPaidOnce()
         {
             GameRun g = new GameRun(GameRun.NewData(), "--fb-user", "u1");
-            string offer = g.Do("show");
-            Assert.Contains("dialogs: Bonus", offer);
-            Assert.Contains("Bonus/Count = \"+200\"", offer);
-            Assert.Equal(700, g.Coins());
+            Assert.Contains("Bonus/Count = \"+200\"", g.Do("show"));
             g.Do("click Bonus/Ok");
-            string home = MenuTests.Home(g).Do("show");
+            WinLevel(MenuTests.Home(g));
+            string home = g.Do("show");
             Assert.Contains("Home/FacebookId = \"Your id: u1\"", home);
             Assert.Contains("Home/LoginBonus = \"+200\"", home);
-            Assert.DoesNotContain("dialogs: Bonus", new GameRun(g.Data, "--fb-user", "u1").Do("show"));
+            int coins = g.Coins();
+            for (int i = 1; i <= 5; i++)
+            {
+                g.Static(Servers, "AddAppRequest", "f" + i, "Friend " + i, "gift");
+            }
+            GameRun again = new GameRun(g.Data, "--fb-user", "u1");
+            Assert.Contains("dialogs: Mail, Bonus, Bonus", again.Do("show"));
+            Assert.Equal(coins + 100 + 500, again.Coins());
+            Assert.Equal(coins + 600, new GameRun(g.Data, "--fb-user", "u1").Coins());
         }
 
         [Fact]
@@ -99,12 +107,15 @@ namespace Game.Tests
             Assert.Contains("Players/TopPlayerUser/Place = \"2.\"", friends);
         }
 
-        // The cloud save of SyncPlayer: a second phone of the same player takes the further save.
+        // The cloud save of SyncPlayer: a player who won level 1 logged out logs in for the first
+        // time, and a second phone of the same player takes that further save.
         [Fact]
         public void Job30_CloudSaveFurtherSideWins()
         {
-            GameRun first = MenuTests.Home(new GameRun(GameRun.NewData(), "--fb-user", "u1"));
-            WinLevel(first);
+            GameRun local = MenuTests.Home(new GameRun());
+            WinLevel(local);
+            GameRun first = new GameRun(local.Data, "--fb-user", "u1");
+            Assert.Contains("scene: Menu", first.Do("show"));
             int coins = first.Coins();
 
             string phone = GameRun.NewData();
