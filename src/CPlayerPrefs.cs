@@ -11,7 +11,7 @@ using UnityEngine;
 public static class CPlayerPrefs
 {
     private static bool encrypted;
-    private static readonly byte[] key = SHA256.HashData(Encoding.UTF8.GetBytes("CPlayerPrefs: local save key of this game"));
+    private static readonly byte[] key = SHA256.Create().ComputeHash(Encoding.UTF8.GetBytes("CPlayerPrefs: local save key of this game"));
 
     public static void useRijndael(bool use)
     {
@@ -90,7 +90,12 @@ public static class CPlayerPrefs
         {
             aes.Key = key;
             byte[] iv = aes.IV;
-            byte[] cipher = aes.EncryptCbc(Encoding.UTF8.GetBytes(value), iv);
+            byte[] plain = Encoding.UTF8.GetBytes(value);
+            byte[] cipher;
+            using (ICryptoTransform encryptor = aes.CreateEncryptor())
+            {
+                cipher = encryptor.TransformFinalBlock(plain, 0, plain.Length);
+            }
             byte[] stored = new byte[iv.Length + cipher.Length];
             Buffer.BlockCopy(iv, 0, stored, 0, iv.Length);
             Buffer.BlockCopy(cipher, 0, stored, iv.Length, cipher.Length);
@@ -105,8 +110,14 @@ public static class CPlayerPrefs
         {
             aes.Key = key;
             int ivLength = aes.BlockSize / 8;
-            byte[] plain = aes.DecryptCbc(new ReadOnlySpan<byte>(stored, ivLength, stored.Length - ivLength), new ReadOnlySpan<byte>(stored, 0, ivLength));
-            return Encoding.UTF8.GetString(plain);
+            byte[] iv = new byte[ivLength];
+            Buffer.BlockCopy(stored, 0, iv, 0, ivLength);
+            aes.IV = iv;
+            using (ICryptoTransform decryptor = aes.CreateDecryptor())
+            {
+                byte[] plain = decryptor.TransformFinalBlock(stored, ivLength, stored.Length - ivLength);
+                return Encoding.UTF8.GetString(plain);
+            }
         }
     }
 }

@@ -1,6 +1,6 @@
 using System;
 using SCore;
-using Stubs.Devices;
+using Unity.Notifications.Android;
 using UnityEngine;
 
 /// <summary>
@@ -11,6 +11,7 @@ public static class LocalNotificationsManager
     private const int DAILY_PRIZE_ID = 1;
     private const int PRIZE_BOX_ID = 2;
     private const int TEST_ID = 3;
+    private const string CHANNEL_ID = "reminders";
 
     /// <summary>
     /// Reminds the player of tomorrow's daily prize, worth minCoins to maxCoins.
@@ -38,13 +39,14 @@ public static class LocalNotificationsManager
 
     public static void DeleteAllNotifications()
     {
-        LocalNotificationsDevice.CancelAll();
+        AndroidNotificationCenter.CancelAllNotifications();
         Debug.Log("LocalNotificationsManager: all notifications deleted");
     }
 
     private static void Send(int id, DateTime fireTime, string title, string text)
     {
-        LocalNotificationsDevice.Schedule(id, fireTime, title, text);
+        AndroidNotificationCenter.RegisterNotificationChannel(new AndroidNotificationChannel(CHANNEL_ID, "Reminders", "Daily prize and prize box reminders", Importance.Default));
+        AndroidNotificationCenter.SendNotificationWithExplicitID(new AndroidNotification(title, text, fireTime), CHANNEL_ID, id);
         Debug.Log("LocalNotificationsManager: scheduled \"" + title + "\" - \"" + text + "\" at " + fireTime);
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using System.Security.Cryptography;
 using System.Text;
 
@@ -11,7 +10,15 @@ namespace SCore
         /// </summary>
         public static string Hash(string text)
         {
-            return Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(text))).ToLowerInvariant();
+            using (MD5 md5 = MD5.Create())
+            {
+                StringBuilder hex = new StringBuilder();
+                foreach (byte b in md5.ComputeHash(Encoding.UTF8.GetBytes(text)))
+                {
+                    hex.Append(b.ToString("x2"));
+                }
+                return hex.ToString();
+            }
         }
     }
 }

@@ -40,7 +40,7 @@ namespace Game.Tests
 
         static IList Notifications(GameRun g)
         {
-            return (IList)g.Static("Stubs.Devices.LocalNotificationsDevice", "Scheduled");
+            return (IList)g.Static("Unity.Notifications.Android.AndroidNotificationCenter", "Notifications");
         }
 
         static string Pref(GameRun g, string key)
