@@ -12,6 +12,7 @@ public class WordRegion : MonoBehaviour
     public static WordRegion instance;
 
     public LineWord lineWordPrefab;
+    public Compliment compliment;
     public float lineSpacing = 1f;
     /// <summary>
     /// Lines shown at a time when stage levels are on; otherwise all lines form one stage.
@@ -80,16 +81,58 @@ public class WordRegion : MonoBehaviour
         {
             if (lines[index].isShown)
                 return;
-            lines[index].Show();
-            ShowStage(index / stageSize);
-            SaveProgress();
-            if (lines.TrueForAll(l => l.isShown) && OnCompletedEvent != null)
-                OnCompletedEvent();
+            Found(index);
         }
         else if (extraWords.Contains(word) && ExtraWord.instance.Add(word))
         {
             SaveProgress();
+            if (Prefs.extraProgress == Prefs.extraTarget)
+                compliment.ShowPrizeCompliment();
         }
+    }
+
+    /// <summary>
+    /// The hint button: for HintCost coins opens the first hidden letter of the first line not yet
+    /// found on the shown stage. With too few coins it offers the running starter pack, else the shop.
+    /// </summary>
+    public void Hint()
+    {
+        int cost = ConfigController.Instance.HintCost;
+        if (CurrencyController.GetBalance() < cost)
+        {
+            bool starterPack = ConfigController.Instance.starterPackOnHintButton
+                && !string.IsNullOrEmpty(CPlayerPrefs.GetString("starterPackRemainingDate")) && !StarterPackDialog.IsStarterPackEnded();
+            DialogController.instance.ShowDialog(starterPack ? DialogType.StarterPack.ToString() : "Shop");
+            return;
+        }
+        LineWord line = StageLines(stage).Find(l => !l.isShown);
+        if (line == null)
+            return;
+        CurrencyController.CreditBalance(-cost, CurrencyController.REASON.unknow, "Hint");
+        int index = lines.IndexOf(line);
+        WordsAnalyticsForML.GameHintEvent(index, line.ShowHint());
+        if (line.hintLetters == line.answer.Length)
+            Found(index);
+    }
+
+    // A right answer, or a line whose letters the hints opened.
+    void Found(int index)
+    {
+        lines[index].Show();
+        int lineStage = index / stageSize;
+        ShowStage(lineStage);
+        SaveProgress();
+        if (ConfigController.Instance.StageLevelsEnabled() && StageLines(lineStage).TrueForAll(l => l.isShown))
+            compliment.ShowStage(" " + (lineStage + 1));
+        else
+            compliment.ShowRandom();
+        if (lines.TrueForAll(l => l.isShown) && OnCompletedEvent != null)
+            OnCompletedEvent();
+    }
+
+    List<LineWord> StageLines(int value)
+    {
+        return lines.GetRange(value * stageSize, Math.Min(stageSize, lines.Count - value * stageSize));
     }
 
     void SaveProgress()

@@ -118,6 +118,7 @@ namespace Host
             };
             tutorial.configs = new[] { config };
             hint.onClick.AddPersistentListener(tutorial, "TutorialAction", "hint");
+            hint.onClick.AddPersistentListener(region, "Hint");
 
             Compliment compliment = Host.Build.Node<Compliment>("Compliment", canvas);
             compliment.anim = compliment.gameObject.AddComponent<Animator>();
@@ -126,6 +127,7 @@ namespace Host
             compliment.prizeBoxCompliment = "ComplimentPrizeBox";
             compliment.stageCompleted = "ComplimentStage";
             compliment.gameObject.SetActive(false);
+            region.compliment = compliment;
 
             // Coins flying to the coin label.
             MenuScene.Effects();

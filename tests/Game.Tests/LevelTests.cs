@@ -93,6 +93,52 @@ namespace Game.Tests
             Assert.Contains("PrizeBox/Progress = \"1/5\"", again.Do("show"));
         }
 
+        // Job 3: a right answer shows a compliment, the last line of a stage the stage's, and the
+        // bonus word that fills the prize box the prize box's.
+        [Fact]
+        public void Job3_ComplimentsForAnswerStageAndFullPrizeBox()
+        {
+            GameRun g = WithConfig("{\"ab_stage_levels\":\"true\"}");
+            g.Static("Prefs", "set_extraProgress", 4);
+            SetLevel(g, 2, 2, 2);
+            Enter(g);
+            g.Do("word HATE");
+            Assert.Matches("Compliment/Text = \"(Good|Great|Amazing|Excellent)\"", g.Do("show"));
+            g.Do("word HEAT");
+            g.Do("word RATE");
+            g.Do("word EARTH");
+            Assert.Contains("Compliment/Text = \"Stage complete 1\"", g.Do("show"));
+            g.Do("word ART");
+            Assert.Contains("Compliment/Text = \"Prize box is full\"", g.Do("show"));
+        }
+
+        // Job 2 (the hint): HintCost coins open the next letter of the first line not found, and
+        // its last letter finds the line; with too few coins the shop opens, or the running
+        // starter pack.
+        [Fact]
+        public void Job2_HintOpensLettersForCoinsElseOffersCoins()
+        {
+            GameRun g = new GameRun();
+            Enter(g);
+            int coins = g.Coins();
+            g.Do("click Canvas/Hint");
+            g.Do("click Canvas/Hint");
+            Assert.Equal(new[] { "AC_", "___" }, Lines(g.Do("show")));
+            Assert.Equal(coins - 240, g.Coins());
+            g.Do("click Canvas/Hint");
+            g.Do("click Canvas/Hint");
+            Assert.Equal(new[] { "ACT", "C__" }, Lines(g.Do("show")));
+
+            g.Static("CurrencyController", "SetBalance", 100);
+            g.Do("click Canvas/Hint");
+            Assert.Contains("dialogs: Shop", g.Do("show"));
+            g.Do("key Escape");
+            g.Static("StarterPackDialog", "StarterPackEnable");
+            g.Do("click Canvas/Hint");
+            Assert.Contains("dialogs: StarterPack", g.Do("show"));
+            Assert.Equal(new[] { "ACT", "C__" }, Lines(g.Do("show")));
+        }
+
         [Fact]
         public void Job4_FinishedLevelShowsWinThenNextLevel()
         {
