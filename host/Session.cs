@@ -203,6 +203,25 @@ namespace Host
             return n <= pick.Count ? pick[n - 1].gameObject : null;
         }
 
+        // The open dialog's overlay catches the touches meant for what lies beneath it on its canvas,
+        // as the event system does.
+        static bool Covered(Transform t)
+        {
+            Dialog top = DialogController.instance != null ? DialogController.instance.current : null;
+            if (top == null || t.root != top.transform.root)
+            {
+                return false;
+            }
+            for (Transform p = t; p != null; p = p.parent)
+            {
+                if (p == top.transform)
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
+
         void Click(string path)
         {
             GameObject go = Find(path);
@@ -210,6 +229,11 @@ namespace Host
             if (button == null || !go.activeInHierarchy || !button.interactable)
             {
                 output.WriteLine("no button: " + path);
+                return;
+            }
+            if (Covered(go.transform))
+            {
+                output.WriteLine("covered by the " + DialogController.instance.current.dialogType + " dialog: " + path);
                 return;
             }
             button.OnPointerClick(new PointerEventData(null));
@@ -299,6 +323,11 @@ namespace Host
             if (Pan.instance == null)
             {
                 output.WriteLine("no letter wheel");
+                return;
+            }
+            if (Covered(Pan.instance.transform))
+            {
+                output.WriteLine("covered by the " + DialogController.instance.current.dialogType + " dialog: the letter wheel");
                 return;
             }
             List<SymbolObject> tiles = new List<SymbolObject>();

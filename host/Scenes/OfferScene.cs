@@ -21,10 +21,14 @@ namespace Host
             SkinImageComponent backgroundSkin = background.gameObject.AddComponent<SkinImageComponent>();
             backgroundSkin.Id = "offer_day";
             Host.Build.Set(backgroundSkin, "Image", background);
-            RemoteSkinSwitcher switcher = background.gameObject.AddComponent<RemoteSkinSwitcher>();
-            switcher.targetComponent = backgroundSkin;
-            Host.Build.Set(switcher, "RemoteConfigVarName", "offer_skin");
-            Host.Build.Set(switcher, "IdsList", new List<string> { "offer_day", "offer_night" });
+            RemoteSkin(backgroundSkin);
+
+            // The sky behind the offer follows the same remote skin.
+            SpriteRenderer sky = Host.Build.Node<SpriteRenderer>("Sky", offer);
+            SkinSpriteRendererComponent skySkin = sky.gameObject.AddComponent<SkinSpriteRendererComponent>();
+            skySkin.Id = "offer_day";
+            Host.Build.Set(skySkin, "Renderer", sky);
+            RemoteSkin(skySkin);
 
             Text title = Host.Build.Label(offer, "Title", "Welcome! Free coins for you");
             SkinFontComponent titleSkin = title.gameObject.AddComponent<SkinFontComponent>();
@@ -43,6 +47,15 @@ namespace Host
             Host.Build.Label(offer, "FacebookBonus").gameObject.AddComponent<FieldFBLoginBonus>();
 
             Host.Build.Button(offer, "Play").gameObject.AddComponent<ButtonPlay>().gotoIndex = (int)SCORES.Menu;
+        }
+
+        // The day or night skin, by the remote config value offer_skin.
+        static void RemoteSkin(SkinComponent skin)
+        {
+            RemoteSkinSwitcher switcher = skin.gameObject.AddComponent<RemoteSkinSwitcher>();
+            switcher.targetComponent = skin;
+            Host.Build.Set(switcher, "RemoteConfigVarName", "offer_skin");
+            Host.Build.Set(switcher, "IdsList", new List<string> { "offer_day", "offer_night" });
         }
     }
 }

@@ -97,6 +97,10 @@ namespace Host
             GameObject store = Service("Store", false);
             Purchaser purchaser = store.AddComponent<Purchaser>();
             purchaser.iapItems = ShopAssets.Products();
+            foreach (IAPItem product in purchaser.iapItems)
+            {
+                UnityEngine.Purchasing.StoreStandIn.Catalogue[product.productID] = product.priceManual;
+            }
             purchaser.clientPurchaseAnalytics = true;
             PurchaseBackendAnalytics check = store.AddComponent<PurchaseBackendAnalytics>();
             check.androidValidationUrl = Server + "purchase_check/validate.php";

@@ -3,6 +3,7 @@
 // test's own call to StoreStandIn.SucceedNextPurchase() makes the next purchase succeed.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Newtonsoft.Json;
 
 namespace UnityEngine.Purchasing
@@ -162,10 +163,12 @@ namespace UnityEngine.Purchasing
         }
     }
 
-    // Engine-only: what a test calls to have the next purchase paid. Nothing else sets it.
+    // Engine-only: what a test calls to have the next purchase paid (nothing else sets it), and the
+    // store console's catalogue, product id -> price in dollars, which the host hands in.
     public static class StoreStandIn
     {
         internal static bool nextPurchaseSucceeds;
+        public static readonly Dictionary<string, float> Catalogue = new Dictionary<string, float>();
 
         public static void SucceedNextPurchase()
         {
@@ -173,16 +176,9 @@ namespace UnityEngine.Purchasing
         }
     }
 
-    // The local store: made-up prices by product type; purchases answered between frames.
+    // The local store: the catalogue's products at its prices; purchases answered between frames.
     class LocalStore : IStoreController, IExtensionProvider, IAppleExtensions
     {
-        static readonly Dictionary<ProductType, string> prices = new Dictionary<ProductType, string>
-        {
-            { ProductType.Consumable, "$0.99" },
-            { ProductType.NonConsumable, "$2.99" },
-            { ProductType.Subscription, "$4.99" }
-        };
-
         readonly IStoreListener listener;
 
         public ProductCollection products { get; private set; }
@@ -190,7 +186,9 @@ namespace UnityEngine.Purchasing
         public LocalStore(IStoreListener listener, List<ProductDefinition> definitions)
         {
             this.listener = listener;
-            products = new ProductCollection(definitions.ConvertAll(d => new Product(d, new ProductMetadata(prices[d.type]))).ToArray());
+            products = new ProductCollection(definitions.FindAll(d => StoreStandIn.Catalogue.ContainsKey(d.id))
+                .ConvertAll(d => new Product(d, new ProductMetadata("$" + StoreStandIn.Catalogue[d.id].ToString("0.00", CultureInfo.InvariantCulture))))
+                .ToArray());
         }
 
         public void InitiatePurchase(Product product)

@@ -21,9 +21,9 @@ namespace Game.Tests
         [Fact]
         public void Job7_PauseTogglesAreKeptAcrossRunsAndReplayReloadsTheLevel()
         {
-            GameRun g = new GameRun();
-            g.Do("click Play");
-            g.Do("click Play");
+            GameRun g = MenuTests.Home(new GameRun());
+            g.Do("click Home/Play");
+            g.Do("key Escape");
             g.Do("click Canvas/Pause");
             Assert.Contains("dialogs: Pause", g.Do("show"));
             g.Do("click Pause/Music");
@@ -40,7 +40,6 @@ namespace Game.Tests
 
             GameRun again = new GameRun(g.Data);
             again.Do("click Play");
-            again.Do("click Canvas/Pause");
             Assert.Equal("False", again.Do("call ButtonMusicToggle.get_IsOn").Trim());
             Assert.Equal("False", again.Do("call ButtonSoundToggle.get_IsOn").Trim());
         }
@@ -82,31 +81,31 @@ namespace Game.Tests
         [Fact]
         public void DialogFromAButtonStacksOverAnotherAndTimeStopsWhileAnyIsOpen()
         {
-            GameRun g = new GameRun();
-            g.Do("click Play");
+            GameRun g = MenuTests.Home(new GameRun(), false);
             Assert.Equal(0f, TimeScale(g));
-
-            g.Do("click Home/Invite");
-            string screen = g.Do("show");
-            Assert.Contains("dialogs: Invite, DailyBonus", screen);
-            Assert.DoesNotContain("DailyBonus/Title", screen);
-            Assert.Equal(0f, TimeScale(g));
-
-            g.Do("click Invite/Close");
-            screen = g.Do("show");
-            Assert.Contains("dialogs: DailyBonus", screen);
-            Assert.Contains("DailyBonus/Title", screen);
-            Assert.Equal(0f, TimeScale(g));
-
             g.Do("click DailyBonus/Claim");
-            g.Do("wait 1");
+            g.Do("wait 2");
             Assert.DoesNotContain("dialogs:", g.Do("show"));
             Assert.Equal(1f, TimeScale(g));
 
-            // Leaving a scene with dialogs open: the next scene starts with time running.
             g.Do("click Home/Play");
+            g.Do("key Escape");
             g.Do("click Canvas/Pause");
+            // The dialog covers the screen beneath it: no tap and no word reach it.
+            Assert.StartsWith("covered", g.Do("click Canvas/Hint"));
+            g.Do("word ACT");
+            Assert.Contains("WordRegion/Line = \"___\"", g.Do("show"));
+            g.Do("click Pause/Replay");
+            string screen = g.Do("show");
+            Assert.Contains("dialogs: YesNo, Pause", screen);
+            Assert.DoesNotContain("Pause/Title", screen);
+            g.Do("click YesNo/No");
+            screen = g.Do("show");
+            Assert.Contains("dialogs: Pause", screen);
+            Assert.Contains("Pause/Title", screen);
             Assert.Equal(0f, TimeScale(g));
+
+            // Leaving a scene with dialogs open: the next scene starts with time running.
             g.Do("click Pause/Home");
             screen = g.Do("show");
             Assert.Contains("scene: Menu", screen);

@@ -79,6 +79,16 @@ namespace Game.Tests
             return type.GetField(member, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
         }
 
+        /// <summary>
+        /// The first active component of this type in the scene, as Object.FindObjectOfType finds it.
+        /// </summary>
+        public dynamic Find(string typeName)
+        {
+            Type type = context.Assemblies.SelectMany(a => a.GetTypes()).First(t => t.FullName == typeName);
+            Type unityObject = context.Assemblies.Select(a => a.GetType("UnityEngine.Object")).First(t => t != null);
+            return unityObject.GetMethod("FindObjectOfType").MakeGenericMethod(type).Invoke(null, null);
+        }
+
         public int Coins()
         {
             return (int) Static("CurrencyController", "GetBalance");

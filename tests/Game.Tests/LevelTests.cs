@@ -16,6 +16,7 @@ namespace Game.Tests
         {
             g.Do("click Play");
             g.Do("click DailyBonus/Claim");
+            g.Do("wait 2");
             g.Do("click Play");
             return Clear(g);
         }
@@ -268,6 +269,7 @@ namespace Game.Tests
             GameRun g = WithConfig("{\"ab_comics\":\"true\"}");
             g.Do("click Play");
             g.Do("click DailyBonus/Claim");
+            g.Do("wait 2");
             g.Do("click Play");
             string screen = g.Do("show");
             Assert.Contains("Comics/Content/Quote = \"Every journey starts with a single word.\"", screen);
@@ -302,29 +304,27 @@ namespace Game.Tests
             Assert.True((bool) hint.GetBool("hint"));
         }
 
-        // Job 20 (interstitial part): a non-payer with the starter pack over gets an ad on the level
+        // Job 20 (interstitial part): a non-payer whose starter pack is over gets an ad on the level
         // screen, then none for timeBetweenInterstitial minutes.
         [Fact]
         public void Job20_InterstitialOnLevelStart()
         {
-            GameRun g = WithConfig("{\"timeBeforeInterstitial\":\"0\"}");
-            g.Static("CPlayerPrefs", "SetBool", "StarterPack_bought", true);
-            Enter(g);
-            Assert.False(string.IsNullOrEmpty((string) g.Static("CPlayerPrefs", "GetString", "interstitialTime")));
-            string minuteAgo = DateTime.Now.AddMinutes(-1).ToString();
-            g.Static("CPlayerPrefs", "SetString", "interstitialTime", minuteAgo);
+            // The starter pack starts at level 1 and lasts no time.
+            GameRun g = WithConfig("{\"timeBeforeInterstitial\":\"0\",\"starterPackLevel\":\"1\",\"starterPackDuration\":\"0\"}");
+            Assert.Contains("ShowInterstitial()=  isLoaded= True", StartTests.Log(() => Enter(g)));
+            g.Static("CPlayerPrefs", "SetString", "interstitialTime", DateTime.Now.AddMinutes(-1).ToString());
             g.Do("word ACT");
             g.Do("word CAT");
             g.Do("wait 1.5");
-            g.Do("click Win/Next");
+            Assert.DoesNotContain("ShowInterstitial", StartTests.Log(() => g.Do("click Win/Next")));
             Assert.Contains("Level 2", g.Do("show"));
-            Assert.Equal(minuteAgo, (string) g.Static("CPlayerPrefs", "GetString", "interstitialTime"));
         }
 
         [Fact]
         public void Job31_AskFriendsSharesThePuzzle()
         {
             GameRun g = new GameRun(GameRun.NewData(), "--fb-user", "u1");
+            g.Do("click Bonus/Ok");
             Enter(g);
             g.Do("word ACT");
             g.Do("click Canvas/AskFriends");

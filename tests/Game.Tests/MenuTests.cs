@@ -53,17 +53,23 @@ namespace Game.Tests
             Assert.Contains("DailyChallenge/Notice = \"!\"", g.Do("show"));
             g.Do("click DailyChallenge");
             g.Do("click Today/Play");
+            g.Do("key Escape");
             Assert.Contains("Canvas/Level = \"Daily 1\"", g.Do("show"));
             Solve(g);
             g.Do("click Win/Next");
+            g.Do("key Escape");
             Solve(g);
             g.Do("click Win/Next");
+            g.Do("key Escape");
             Solve(g);
             string calendar = g.Do("show");
             Assert.Contains("scene: DailyChallenge", calendar);
             Assert.Contains("dialogs: BonusChest", calendar);
             Assert.Contains("Today/Level3/Done = \"done\"", calendar);
             Assert.DoesNotContain("[Canvas/Calendar/Today/Play]", calendar);
+            g.Do("click BonusChest/Spin");
+            g.Do("wait 4");
+            g.Do("click BonusChest/Reward/Get");
             g.Do("click Canvas/Home");
             Assert.DoesNotContain("Notice", g.Do("show"));
         }

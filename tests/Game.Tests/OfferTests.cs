@@ -13,18 +13,16 @@ namespace Game.Tests
     /// </summary>
     public class OfferTests
     {
-        // A new player on Home (the daily bonus open), with remote config values if given.
-        static GameRun Home(string config = null, params string[] options)
+        // A new player on Home (the daily bonus claimed), with remote config values if given.
+        static GameRun Home(string config = null)
         {
             string data = GameRun.NewData();
-            if (config != null)
+            if (config == null)
             {
-                File.WriteAllText(Path.Combine(data, "remote.json"), config);
-                options = options.Concat(new[] { "--remote-config", Path.Combine(data, "remote.json") }).ToArray();
+                return MenuTests.Home(new GameRun(data));
             }
-            GameRun g = new GameRun(data, options);
-            g.Do("click Play");
-            return g;
+            File.WriteAllText(Path.Combine(data, "remote.json"), config);
+            return MenuTests.Home(new GameRun(data, "--remote-config", Path.Combine(data, "remote.json")));
         }
 
         // Play at a chapter and level (the furthest reached) from Home.
@@ -102,8 +100,11 @@ namespace Game.Tests
         {
             GameRun g = Home();
             string shop = g.Do("click Home/Shop") + g.Do("show");
-            Assert.Contains("Items/ShopItemCoins/Amount = \"300coins\"", shop);
-            Assert.Contains("Items/ShopItemCoins/Buy/Price = \"$0.99\"", shop);
+            // Each pack at its own price: rows list their amounts, then their prices, in one order.
+            string[] amounts = Regex.Matches(shop, "ShopItemCoins/Amount = \"(\\d+)coins\"").Select(m => m.Groups[1].Value).ToArray();
+            string[] prices = Regex.Matches(shop, "ShopItemCoins/Buy/Price = \"([^\"]*)\"").Select(m => m.Groups[1].Value).ToArray();
+            Assert.Equal("$0.99", prices[Array.IndexOf(amounts, "300")]);
+            Assert.Equal("$14.99", prices[Array.IndexOf(amounts, "9000")]);
             Assert.Contains("Items/ShopItemStarter/Amount = \"1500coins\"", shop);
             Assert.DoesNotContain("ShopItemSale", shop);
             // The first coin row is the "Hot" pack of 1800.
@@ -121,7 +122,7 @@ namespace Game.Tests
         {
             GameRun g = Level(0, 1, "{\"starterPackLevel\":2}");
             string screen = g.Do("show");
-            Assert.Equal("1500 coins = $2.99", Text(screen, "StarterPack/Text"));
+            Assert.Equal("1500 coins = $4.99", Text(screen, "StarterPack/Text"));
             Assert.StartsWith("47:59:", Text(screen, "Canvas/StarterPack/Counter"));
             int coins = g.Coins();
             Paid(g);
@@ -137,8 +138,14 @@ namespace Game.Tests
         [Fact]
         public void Job18_SaleCountdownShopRowPopupAndPurchase()
         {
-            GameRun g = Play(Home(null, "--fb-user", "u1"), 2, 1);
+            GameRun g = new GameRun(GameRun.NewData(), "--fb-user", "u1");
+            g.Do("click Bonus/Ok");
+            Play(MenuTests.Home(g), 2, 1);
             Assert.StartsWith("23:59:", Text(g.Do("show"), "Canvas/SaleButton/Counter"));
+            // The new chapter's chest comes first.
+            g.Do("click BonusChest/Spin");
+            g.Do("wait 4");
+            g.Do("click BonusChest/Reward/Get");
             g.Do("click Canvas/Pause");
             g.Do("click Pause/Home");
             g.Do("click Home/Shop");
@@ -147,7 +154,7 @@ namespace Game.Tests
             Play(g, 2, 2);
             string screen = g.Do("show");
             Assert.Equal("Sale", Top(screen));
-            Assert.Equal("3000 coins = $0.99", Text(screen, "Sale/Text"));
+            Assert.Equal("3000 coins = $2.99", Text(screen, "Sale/Text"));
             int coins = g.Coins();
             Paid(g);
             g.Do("click Sale/Buy");
@@ -193,7 +200,6 @@ namespace Game.Tests
         public void Job21_SlotMachineSpinsThenPays()
         {
             GameRun g = Home();
-            g.Do("click DailyBonus/Claim");
             g.Do("click Home/Chapters");
             g.Do("click Map/ChapterSlot");
             g.Do("click SlotChapter/Ok");
@@ -220,7 +226,7 @@ namespace Game.Tests
         [Fact]
         public void Job23_SubscriptionUnlocksDailyPremiumRow()
         {
-            GameRun g = Home();
+            GameRun g = MenuTests.Home(new GameRun(), false);
             string screen = g.Do("show");
             Assert.Contains("DailyBonus/PremiumLocked/Day/Value = \"500\"", screen);
             Assert.DoesNotContain("Subscription active", screen);
@@ -290,7 +296,7 @@ namespace Game.Tests
             string screen = again.Do("show");
             Assert.Contains("scene: Menu", screen);
             Assert.DoesNotContain("[Canvas/Home/StarterPack]", screen);
-            Assert.DoesNotContain("[Canvas/Home/SaleButton]", screen);
+            Assert.DoesNotContain("[Canvas/Home/Sale]", screen);
             Assert.True((bool) again.Static("StarterPackDialog", "IsStarterPackEnded"));
         }
     }

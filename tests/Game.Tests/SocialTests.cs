@@ -19,6 +19,17 @@ namespace Game.Tests
             return setup.Data;
         }
 
+        // A start logged in as u1, past the reward dialogs that the welcome offer opens.
+        static GameRun LoggedIn(string data)
+        {
+            GameRun g = new GameRun(data, "--fb-user", "u1");
+            for (int i = 0; i < 3 && g.Do("show").Contains("dialogs: Bonus"); i++)
+            {
+                g.Do("click Bonus/Ok");
+            }
+            return g;
+        }
+
         // From Home: wins the first level, then goes back Home through the pause dialog.
         static void WinLevel(GameRun g)
         {
@@ -56,7 +67,7 @@ namespace Game.Tests
         [Fact]
         public void Job27_GiftCollectedAndFriendGiftOnCooldown()
         {
-            GameRun g = new GameRun(WithFriend(), "--fb-user", "u1");
+            GameRun g = LoggedIn(WithFriend());
             g.Do("click FreeCoinsOffer/Play");
             string mail = g.Do("show");
             Assert.Contains("dialogs: Mail", mail);
@@ -76,7 +87,10 @@ namespace Game.Tests
         [Fact]
         public void Job28_InviteCountsFriendsAndNeedsConnection()
         {
-            GameRun g = MenuTests.Home(new GameRun(WithFriend(), "--fb-user", "u1"), false);
+            GameRun g = LoggedIn(WithFriend());
+            g.Do("click FreeCoinsOffer/Play");
+            g.Do("click Mail/Exit");
+            g.Do("key Escape");
             g.Do("click Home/Invite");
             Assert.Contains("Invite/InvitedCount = \"1 friends invited\"", g.Do("show"));
 
@@ -89,10 +103,11 @@ namespace Game.Tests
         public void Job29_LeaderboardTabsAndOwnScore()
         {
             string data = WithFriend();
-            GameRun g = new GameRun(data, "--fb-user", "u1");
+            GameRun g = LoggedIn(data);
             g.Static(Servers, "Answer", "http://localhost/ratings/raiting_new_result.php?uid=f1&player_name=Ann&global_result=50", null);
             g.Static(Servers, "Answer", "http://localhost/ratings/raiting_new_result.php?uid=b2&player_name=Bob&global_result=40", null);
             g.Do("click FreeCoinsOffer/Play");
+            g.Do("key Escape");
             g.Do("key Escape");
             WinLevel(g);
             g.Do("click Home/Leaderboard");

@@ -12,7 +12,7 @@ namespace Game.Tests
     public class StartTests
     {
         // What the game wrote to standard error (its log and the analytics events) meanwhile.
-        static string Log(Action action)
+        internal static string Log(Action action)
         {
             TextWriter old = Console.Error;
             StringWriter log = new StringWriter();
@@ -28,11 +28,12 @@ namespace Game.Tests
             return log.ToString();
         }
 
-        // From the offer screen through the Menu to level 1, solved.
+        // From the offer screen through the Menu to level 1, its popup closed, solved.
         static void WinFirstLevel(GameRun g)
         {
-            g.Do("click Play");
+            MenuTests.Home(g);
             g.Do("click Home/Play");
+            g.Do("key Escape");
             g.Do("word ACT");
             g.Do("word CAT");
             g.Do("wait 3");
@@ -65,7 +66,9 @@ namespace Game.Tests
             g.Do("click Play");
             Assert.Contains("scene: Menu", g.Do("show"));
             g.Do("click DailyBonus/Claim");
+            g.Do("wait 2");
             g.Do("click Home/Play");
+            g.Do("key Escape");
             g.Do("word ACT");
             g.Do("word CAT");
             g.Do("wait 3");
@@ -95,8 +98,7 @@ namespace Game.Tests
         [Fact]
         public void Job25_PaidPurchaseIsCheckedByServerAndCountedForLtv_InReleaseOnly()
         {
-            GameRun g = new GameRun();
-            g.Do("click Play");
+            GameRun g = MenuTests.Home(new GameRun());
             g.Do("click Home/Shop");
             g.Static("UnityEngine.Purchasing.StoreStandIn", "SucceedNextPurchase");
             string log = Log(() => g.Do("click ShopItemStarter/Buy"));
@@ -106,8 +108,7 @@ namespace Game.Tests
             Assert.Contains("user property in_app_purchase_max=5", log);
             Assert.Equal("5", Pref(g, "in_app_purchase_ltv_10"));
 
-            GameRun debug = new GameRun(GameRun.NewData(), "--debug");
-            debug.Do("click Play");
+            GameRun debug = MenuTests.Home(new GameRun(GameRun.NewData(), "--debug"));
             debug.Do("click Home/Shop");
             debug.Static("UnityEngine.Purchasing.StoreStandIn", "SucceedNextPurchase");
             Assert.DoesNotContain("in_app_purchase1", Log(() => debug.Do("click ShopItemStarter/Buy")));
@@ -122,6 +123,7 @@ namespace Game.Tests
             Assert.NotEqual("", g.Static("EllaNex.OneSignalInitializer", "playerDeviceID"));
             g.Do("click Play");
             g.Do("click DailyBonus/Claim");
+            g.Do("wait 2");
             Assert.NotEmpty(Notifications(g));
 
             g.Do("link https://words.example.com/other");
@@ -134,6 +136,7 @@ namespace Game.Tests
         public void Job35_SaveStorageKeysKeptAndRestoredFromServerOnANewPhone()
         {
             GameRun g = new GameRun(GameRun.NewData(), "--fb-user", "u35");
+            g.Do("click Bonus/Ok");
             WinFirstLevel(g);
             GameRun again = new GameRun(g.Data, "--fb-user", "u35");
             string level = again.Do("call SaveStorageManager.GetInt current_total_level");
@@ -156,7 +159,7 @@ namespace Game.Tests
             Assert.Equal(900, g.Coins());
             Assert.Contains("offer_night", g.Do("call SkinImageComponent.GetSprite"));
 
-            g.Do("click Play");
+            MenuTests.Home(g);
             g.Do("click Home/Play");
             string level = g.Do("show");
             Assert.Contains("Hint/Cost = \"75\"", level);
@@ -168,6 +171,10 @@ namespace Game.Tests
         {
             GameRun g = new GameRun();
             Assert.Contains("offer_day", g.Do("call SkinImageComponent.GetSprite"));
+            dynamic sky = g.Find("UnityEngine.SpriteRenderer");
+            Assert.Equal("offer_day", (string) sky.sprite.name);
+            g.Do("call SkinSpriteRendererComponent.SetGraphicsById offer_night");
+            Assert.Equal("offer_night", (string) sky.sprite.name);
             Assert.Contains("FreeCoinsOffer/Gift/Gift/Label = \"Gift\"", g.Do("show"));
             Assert.Contains("menu_bg_1", g.Do("call ArtSkinManager.GetBackground 3"));
         }
