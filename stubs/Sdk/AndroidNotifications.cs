@@ -8,10 +8,7 @@ namespace Unity.Notifications.Android
 {
     public enum Importance
     {
-        None,
-        Low,
-        Default,
-        High
+        Default
     }
 
     public class AndroidNotificationChannel
