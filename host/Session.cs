@@ -204,8 +204,8 @@ namespace Host
         }
 
         // The open dialog's overlay catches the touches meant for what lies beneath it on its canvas,
-        // as the event system does.
-        static bool Covered(Transform t)
+        // as the event system does; a covered touch is reported.
+        bool Covered(Transform t, string what)
         {
             Dialog top = DialogController.instance != null ? DialogController.instance.current : null;
             if (top == null || t.root != top.transform.root)
@@ -219,6 +219,7 @@ namespace Host
                     return false;
                 }
             }
+            output.WriteLine("covered by the " + top.dialogType + " dialog: " + what);
             return true;
         }
 
@@ -231,9 +232,8 @@ namespace Host
                 output.WriteLine("no button: " + path);
                 return;
             }
-            if (Covered(go.transform))
+            if (Covered(go.transform, path))
             {
-                output.WriteLine("covered by the " + DialogController.instance.current.dialogType + " dialog: " + path);
                 return;
             }
             button.OnPointerClick(new PointerEventData(null));
@@ -325,9 +325,8 @@ namespace Host
                 output.WriteLine("no letter wheel");
                 return;
             }
-            if (Covered(Pan.instance.transform))
+            if (Covered(Pan.instance.transform, "the letter wheel"))
             {
-                output.WriteLine("covered by the " + DialogController.instance.current.dialogType + " dialog: the letter wheel");
                 return;
             }
             List<SymbolObject> tiles = new List<SymbolObject>();

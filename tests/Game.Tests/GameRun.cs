@@ -50,6 +50,16 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// A new player's start with these remote config values (a JSON object).
+        /// </summary>
+        public static GameRun WithConfig(string json)
+        {
+            string file = Path.Combine(NewData(), "remote.json");
+            File.WriteAllText(file, json);
+            return new GameRun(NewData(), "--remote-config", file);
+        }
+
+        /// <summary>
         /// Runs one command and returns what it printed.
         /// </summary>
         public string Do(string command)

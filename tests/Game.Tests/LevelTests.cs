@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -31,13 +30,6 @@ namespace Game.Tests
                 screen = g.Do("show");
             }
             return screen;
-        }
-
-        static GameRun WithConfig(string json)
-        {
-            string file = Path.Combine(GameRun.NewData(), "remote.json");
-            File.WriteAllText(file, json);
-            return new GameRun(GameRun.NewData(), "--remote-config", file);
         }
 
         static void SetLevel(GameRun g, int subWorld, int level, int unlockedLevel)
@@ -99,7 +91,7 @@ namespace Game.Tests
         [Fact]
         public void Job3_ComplimentsForAnswerStageAndFullPrizeBox()
         {
-            GameRun g = WithConfig("{\"ab_stage_levels\":\"true\"}");
+            GameRun g = GameRun.WithConfig("{\"ab_stage_levels\":\"true\"}");
             g.Static("Prefs", "set_extraProgress", 4);
             SetLevel(g, 2, 2, 2);
             Enter(g);
@@ -164,7 +156,7 @@ namespace Game.Tests
         [Fact]
         public void LevelUnlockMovesToNextChapterAndWraps()
         {
-            GameRun g = WithConfig("{\"win_redirect\":\"true\"}");
+            GameRun g = GameRun.WithConfig("{\"win_redirect\":\"true\"}");
             SetLevel(g, 0, 2, 2);
             Enter(g);
             g.Do("word ARE");
@@ -252,7 +244,7 @@ namespace Game.Tests
         [Fact]
         public void Job6_SwipeScrollsStages()
         {
-            GameRun g = WithConfig("{\"ab_stage_levels\":\"true\"}");
+            GameRun g = GameRun.WithConfig("{\"ab_stage_levels\":\"true\"}");
             SetLevel(g, 2, 2, 2);
             Assert.Equal(new[] { "____", "____", "____", "_____" }, Lines(Enter(g)));
             g.Do("call WordRegionContainer.OnDrag -100");
@@ -266,7 +258,7 @@ namespace Game.Tests
         [Fact]
         public void Job10_ComicsBeforeTheFirstLevelThenPopup()
         {
-            GameRun g = WithConfig("{\"ab_comics\":\"true\"}");
+            GameRun g = GameRun.WithConfig("{\"ab_comics\":\"true\"}");
             g.Do("click Play");
             g.Do("click DailyBonus/Claim");
             g.Do("wait 2");
@@ -286,7 +278,7 @@ namespace Game.Tests
         [Fact]
         public void Job11_TutorialOnLevelOneAndIdleHint()
         {
-            GameRun g = WithConfig("{\"ab_tutorial\":\"true\"}");
+            GameRun g = GameRun.WithConfig("{\"ab_tutorial\":\"true\"}");
             string screen = Enter(g);
             Assert.Contains("Tutorial/Text = \"Swipe across the letters to make a word\"", screen);
             g.Do("click Tutorial/Background");
@@ -310,7 +302,7 @@ namespace Game.Tests
         public void Job20_InterstitialOnLevelStart()
         {
             // The starter pack starts at level 1 and lasts no time.
-            GameRun g = WithConfig("{\"timeBeforeInterstitial\":\"0\",\"starterPackLevel\":\"1\",\"starterPackDuration\":\"0\"}");
+            GameRun g = GameRun.WithConfig("{\"timeBeforeInterstitial\":\"0\",\"starterPackLevel\":\"1\",\"starterPackDuration\":\"0\"}");
             Assert.Contains("ShowInterstitial()=  isLoaded= True", StartTests.Log(() => Enter(g)));
             g.Static("CPlayerPrefs", "SetString", "interstitialTime", DateTime.Now.AddMinutes(-1).ToString());
             g.Do("word ACT");

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.IO;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -32,13 +31,6 @@ namespace Game.Tests
                 g.Do("word " + line.GetType().GetField("answer").GetValue(line));
             }
             g.Do("wait 2");
-        }
-
-        static GameRun WithConfig(string json)
-        {
-            string config = Path.Combine(GameRun.NewData(), "remote.json");
-            File.WriteAllText(config, json);
-            return new GameRun(GameRun.NewData(), "--remote-config", config);
         }
 
         static string Url(GameRun g)
@@ -97,7 +89,7 @@ namespace Game.Tests
             GameRun again = Home(new GameRun(g.Data), false);
             Assert.DoesNotContain("DailyBonus", again.Do("show"));
             // With no initial daily amount, a coin chest instead.
-            Assert.Contains("dialogs: BonusChest", Home(WithConfig("{\"dailyBonusInitial\": \"0\"}"), false).Do("show"));
+            Assert.Contains("dialogs: BonusChest", Home(GameRun.WithConfig("{\"dailyBonusInitial\": \"0\"}"), false).Do("show"));
         }
 
         // Daily bonus and rate "later" both wait 24 hours from the stored time.
@@ -138,7 +130,7 @@ namespace Game.Tests
         [Fact]
         public void Job33_CrossPromotionOfferInNativePopup()
         {
-            GameRun g = WithConfig("{\"cross_promo\": \"true\"}");
+            GameRun g = GameRun.WithConfig("{\"cross_promo\": \"true\"}");
             g.Do("wait 2");
             g.Do("popup yes");
             Assert.Contains("play.google.com", Url(g));

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
@@ -16,13 +15,7 @@ namespace Game.Tests
         // A new player on Home (the daily bonus claimed), with remote config values if given.
         static GameRun Home(string config = null)
         {
-            string data = GameRun.NewData();
-            if (config == null)
-            {
-                return MenuTests.Home(new GameRun(data));
-            }
-            File.WriteAllText(Path.Combine(data, "remote.json"), config);
-            return MenuTests.Home(new GameRun(data, "--remote-config", Path.Combine(data, "remote.json")));
+            return MenuTests.Home(config == null ? new GameRun() : GameRun.WithConfig(config));
         }
 
         // Play at a chapter and level (the furthest reached) from Home.

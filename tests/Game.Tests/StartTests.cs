@@ -153,9 +153,7 @@ namespace Game.Tests
         [Fact]
         public void Job36_RemoteConfigSetsConfigFieldsAndSkin()
         {
-            string file = Path.Combine(GameRun.NewData(), "remote.json");
-            File.WriteAllText(file, "{\"StartCoins\": 900, \"HintCost\": \"75\", \"ab_tutorial\": true, \"offer_skin\": \"1\"}");
-            GameRun g = new GameRun(GameRun.NewData(), "--remote-config", file);
+            GameRun g = GameRun.WithConfig("{\"StartCoins\": 900, \"HintCost\": \"75\", \"ab_tutorial\": true, \"offer_skin\": \"1\"}");
             Assert.Equal(900, g.Coins());
             Assert.Contains("offer_night", g.Do("call SkinImageComponent.GetSprite"));
 
