@@ -115,8 +115,8 @@ public class ArtSkinManager : MonoBehaviour
 		if (I.characterWin.Count > 0) {
 			// The outer list is chosen by the character offset, not by the arguments.
 			GameElementSkinListList element = I.characterWin [GetCharacterOffset () % I.characterWin.Count];
-			GameElementSkinList innerElement = element.lists [_id % element.lists.Length];
-			if (element.lists.Length > 0 && innerElement.skins.Length > 0) {	
+			GameElementSkinList innerElement = element.lists.Length > 0 ? element.lists [_id % element.lists.Length] : null;
+			if (innerElement != null && innerElement.skins.Length > 0) {	
 				return GetSpriteFromArray (innerElement.skins, _id2 % innerElement.skins.Length);
 			} else {
 				return null;

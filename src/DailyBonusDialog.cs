@@ -37,6 +37,8 @@ public class DailyBonusDialog : Dialog
 
 	private Vector2 cellSize;
 
+	private int currentDay;
+
 	private bool claimed;
 
 	protected override void Start()
@@ -114,8 +116,8 @@ public class DailyBonusDialog : Dialog
 		{
 			return;
 		}
-		// Seven cells fill the width; the height keeps the element prefab's aspect ratio.
-		cellSize.x = MainContainer.sizeDelta.x/7;
+		// maxDays cells fill the width; the height keeps the element prefab's aspect ratio.
+		cellSize.x = MainContainer.sizeDelta.x/maxDays;
 
 		RectTransform elementRect = Element.GetComponent<RectTransform>();
 
@@ -141,7 +143,7 @@ public class DailyBonusDialog : Dialog
 		}
 		TimeSpan dateDif = DateTime.Now - firstDayDate;
 		// Day 1 is the day the streak was first saved; 36 hours after that gives day 2.
-		int currentDay = (int)dateDif.TotalDays+1;
+		currentDay = (int)dateDif.TotalDays+1;
 		int daysRewarded = 0;
 		if (SaveStorageManager.HasKey("DBonusRewarded"))
 		{
@@ -156,17 +158,6 @@ public class DailyBonusDialog : Dialog
 		bonusReward = SetContainer(BonusContainer, elementsBonus, maxDays, currentDay, daysRewarded, bonusMultiplier);
 		nextDayBonusReward = GetDayReward(currentDay+1, bonusMultiplier);
 		SetContainer(BonusMaskContainer, elementsBonusMask, maxDays, currentDay, daysRewarded, bonusMultiplier, true);
-		// On the last day the streak keys are removed, so the next opening starts again at day 1.
-		if (currentDay >= maxDays)
-		{
-			SaveStorageManager.DeleteKey("DBonusRewarded");
-			SaveStorageManager.DeleteKey("DBonusFirstDay");
-		}
-		else
-		{
-			// Records the days paid so far, so they show as checked when the dialog opens again.
-			SaveStorageManager.SetInt("DBonusRewarded", currentDay);
-		}
 	}
 
 	/// <summary>
@@ -282,6 +273,17 @@ public class DailyBonusDialog : Dialog
 			CurrencyController.CreditBalance(bonusReward, CurrencyController.REASON.reward, string.Empty);
 		}
 
+		// On the last day the streak keys are removed, so the next opening starts again at day 1.
+		if (currentDay >= MonoBehaviourSingleton<ConfigController>.Instance.dailyBonusMaxDays)
+		{
+			SaveStorageManager.DeleteKey("DBonusRewarded");
+			SaveStorageManager.DeleteKey("DBonusFirstDay");
+		}
+		else
+		{
+			// Records the days paid so far, so they show as checked when the dialog opens again.
+			SaveStorageManager.SetInt("DBonusRewarded", currentDay);
+		}
 		CPlayerPrefs.SetString("lastDailyBonus", DateTime.Now.ToString());
 		int currentPrize = nextDayReward;
 		if (isPremium)

@@ -71,7 +71,7 @@ public class DialogBonusChest : Dialog
             // Integer Random.Range excludes its upper bound, so avgSpinTime 3 gives 2 or 3 full
             // turns.
             randomTime = Random.Range(avgSpinTime-1, avgSpinTime+1);
-            itemNumber = Random.Range(0, chests.Length-1);
+            itemNumber = Random.Range(0, chests.Length);
             // Full turns, plus the chosen chest's offset, plus a half turn. With 2 turns and chest
             // 1 of 5 (72° step): 720 + 72 + 180 = 972°.
             float maxAngle = 360 * randomTime + itemNumber * angleStep + 180;
@@ -146,7 +146,7 @@ public class DialogBonusChest : Dialog
             chests[i].transform.localEulerAngles = new Vector3(0, currentAngle, 0);
             chests[i].transform.Translate(0, 0, chestsRadius);
             var chst = chests[i].GetComponent<Chest>();
-            chst.SetTexture(chestTextures[UnityEngine.Random.Range(0, chestTextures.Count - 1)]);
+            chst.SetTexture(chestTextures[UnityEngine.Random.Range(0, chestTextures.Count)]);
             currentAngle -= angleStep;
         }
 

@@ -61,20 +61,16 @@ public class FieldBrilianceLevel : MonoBehaviour
     public void Refresh()
     {
         targetBallance = BrilianceController.GetBrilliance();
-        // Coroutines cannot start on an inactive object, so a label that is not shown skips this
-        // update.
-        if (gameObject.activeInHierarchy)
+        // Only increases count up, and only on a shown label: coroutines cannot start on an
+        // inactive object. Drops, unchanged values and hidden labels are written at once.
+        if (targetBallance > currentBallance && gameObject.activeInHierarchy)
         {
-            // Only increases count up. Drops and unchanged values are written at once.
-            if (targetBallance > currentBallance)
-            {
-
-                StartCoroutine(RefreshCoroutine());
-            }
-            else
-            {
-                UpdateField();
-            }
+            StartCoroutine(RefreshCoroutine());
+        }
+        else
+        {
+            UpdateCurrentBalance();
+            UpdateField();
         }
     }
 

@@ -33,8 +33,9 @@ public class FieldCurrencyBallance : MonoBehaviour
         int currentBallance = int.Parse(textComponent.text);
 
         int targetBallance = CurrencyController.GetBalance();
-        // Only increases are animated. A lower or equal balance is written directly.
-        if (targetBallance > currentBallance)
+        // Only increases on a shown label are animated: coroutines cannot start on an inactive
+        // object. A lower or equal balance, or a hidden label, is written directly.
+        if (targetBallance > currentBallance && gameObject.activeInHierarchy)
         {
             StartCoroutine(RefreshCoroutine(currentBallance, targetBallance));
         }

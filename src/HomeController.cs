@@ -161,8 +161,8 @@ public class HomeController : BaseController
         {
             DialogBonusChest dialog = DialogController.instance.ShowDialog(DialogType.BonusChest, DialogShow.STACK) as DialogBonusChest;
             int reward = MonoBehaviourSingleton<ConfigController>.Instance.CoinsForDaily;
-            // Integer Random.Range excludes the maximum: reward 100 gives 50 to 149.
-            int rand = UnityEngine.Random.Range(reward - reward / 2, reward + reward / 2);
+            // Integer Random.Range excludes the maximum: reward 100 gives 50 to 150.
+            int rand = UnityEngine.Random.Range(reward - reward / 2, reward + reward / 2 + 1);
 
 			dialog.SetUpBonus(5, rand, CurrencyController.REASON.reward, "DailyBonusTitle", (reward - reward / 2).ToString(), (reward + reward / 2).ToString());
             // The date is stored only when the reward is taken, so closing without claiming offers

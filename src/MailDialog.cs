@@ -191,7 +191,7 @@ public class MailDialog : Dialog
         Debug.Log("FacebookFriendView LoadIcon " + url);
         yield return loading;
         icon.sprite = Sprite.Create(loading.texture, new Rect(0, 0, loading.texture.width, loading.texture.height), Vector2.one * 0.5f);
-        this.StopAllCoroutines();
+        loading.Dispose();
     }
 
     #endregion

@@ -78,8 +78,8 @@ public class MainController : BaseController
             {
                 DialogBonusChest dialogChest = DialogController.instance.ShowDialog(DialogType.BonusChest, DialogShow.STACK) as DialogBonusChest;
                 int coins = MonoBehaviourSingleton<ConfigController>.Instance.CoinsForChapter;
-                // Integer Random.Range excludes the maximum: coins 40 gives 20 to 59.
-                int rand = UnityEngine.Random.Range(coins - coins/2, coins + coins/2);
+                // Integer Random.Range excludes the maximum: coins 40 gives 20 to 60.
+                int rand = UnityEngine.Random.Range(coins - coins/2, coins + coins/2 + 1);
                 dialogChest.SetUpBonus(5, rand, CurrencyController.REASON.reward, "ChapterBonusTitle", (coins - coins/2).ToString(),(coins + coins/2).ToString());
             }
             else
@@ -309,7 +309,8 @@ public class MainController : BaseController
     }
 
     /// <summary>
-    /// askFriendRuned blocks overlapping requests. Only OnAskFriendsImageReady clears it.
+    /// askFriendRuned blocks overlapping requests. OnAskFriendsImageReady and
+    /// OnAskFriendsImageError clear it.
     /// </summary>
     public void AskFriends()
     {
@@ -400,6 +401,7 @@ public class MainController : BaseController
     {
         string error = data as string;
         Debug.Log("OnAskFriendsImageError " + error);
+        askFriendRuned = false;
     }
 
     /// <summary>
@@ -426,6 +428,7 @@ public class MainController : BaseController
     void OnDestroy()
     {
         Screen.sleepTimeout = SleepTimeout.SystemSetting;
+        PrePlayComics.OnComicsClosed -= ShowSpecialDialogs;
     }
 
 

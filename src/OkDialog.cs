@@ -17,7 +17,6 @@ public class OkDialog : Dialog
         {
             onOkClick.Invoke();
         }
-        Sound.instance.PlayButton(Sound.Button.Default);
         this.Close();
     }
 }

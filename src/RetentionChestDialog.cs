@@ -45,12 +45,12 @@ public class RetentionChestDialog : RetentionPackDialog
         int reward = RetentionPackDialog.GetReward();
         int minReward = reward / 2;
         // The range runs from half to one and a half times the base reward. A base of 100 gives 50
-        // to 150, and integer Random.Range never returns the 150.
+        // to 150; integer Random.Range leaves out its maximum, hence the + 1.
         int maxReward = reward + reward / 2;
 
         SetUpBonus(
             _chestsAmount: 5,
-            _reward: Random.Range(minReward, maxReward),
+            _reward: Random.Range(minReward, maxReward + 1),
             minReward: minReward.ToString(),
             maxReward: maxReward.ToString());
     }
@@ -80,7 +80,7 @@ public class RetentionChestDialog : RetentionPackDialog
         {
             // The upper bound is exclusive: avgSpinTime 3 gives 2 or 3 full turns.
             randomTime = Random.Range(avgSpinTime - 1, avgSpinTime + 1);
-            itemNumber = Random.Range(0, chests.Length - 1);
+            itemNumber = Random.Range(0, chests.Length);
             // Turns, plus chest offset, plus a half turn. With 3 turns and chest 2 at a 72° step:
             // 1080 + 144 + 180 = 1404°.
             float maxAngle = 360 * randomTime + itemNumber * angleStep + 180;
@@ -142,7 +142,7 @@ public class RetentionChestDialog : RetentionPackDialog
             chests[i].transform.localEulerAngles = new Vector3(0, currentAngle, 0);
             chests[i].transform.Translate(0, 0, chestsRadius);
             var chst = chests[i].GetComponent<Chest>();
-            chst.SetTexture(chestTextures[UnityEngine.Random.Range(0, chestTextures.Count - 1)]);
+            chst.SetTexture(chestTextures[UnityEngine.Random.Range(0, chestTextures.Count)]);
             currentAngle -= angleStep;
         }
 

@@ -45,8 +45,8 @@ public class SlotMachineDialog : Dialog
         Sound.instance.Play(Sound.Others.Prize, 1);
         string value = rewardAmount.ToString();
         // Strip i shows the i-th digit from the right. 50 becomes "050", so the strips show 0, 5,
-        // 0. The value needs at least strips.Length digits.
-        if (value.Length < 3)
+        // 0. Zeros are added up to strips.Length digits.
+        while (value.Length < strips.Length)
         {
             value = "0" + value;
         }

@@ -76,8 +76,12 @@ public class Tutorial : MonoBehaviourSingleton<Tutorial>
 
     private void ShowTutorial()
     {
+        // Hiding stopped the step's wait, so a hidden tutorial starts it again.
+        bool wasHidden = !gameObject.activeSelf;
         gameObject.SetActive(true);
         StepObjectsVisibility(true);
+        if (wasHidden && currentStep.waitForSeconds > 0)
+            StartCoroutine(WaitAndCompleteStep(currentStep.waitForSeconds));
     }
     private void HideTutorial()
     {
@@ -238,6 +242,8 @@ public class Tutorial : MonoBehaviourSingleton<Tutorial>
         if (currentStep == null) return;
         if (action == currentStep.completeAction)
         {
+            // The step's wait, if running, must not complete the next step too.
+            StopAllCoroutines();
             CompleteStep();
         }
     }

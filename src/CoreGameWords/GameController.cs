@@ -197,18 +197,22 @@ namespace CoreGameWords
             }
 
             // Only the furthest unlocked level moves the unlock forward. Replays return false, so
-            // they add no brilliance and do not sync.
+            // they add no brilliance and do not sync. After the world's last level play wraps to
+            // its start, and the unlock stays at that last level.
             if (lastLevelInWorld)
             {
-                Prefs.unlockedWorld = Prefs.currentWorld;
-                Prefs.unlockedSubWorld = Prefs.currentSubWorld;
-                Prefs.unlockedLevel = Prefs.currentLevel;
+                if (Prefs.currentSubWorld != 0 || Prefs.currentLevel != 0)
+                {
+                    Prefs.unlockedWorld = Prefs.currentWorld;
+                    Prefs.unlockedSubWorld = Prefs.currentSubWorld;
+                    Prefs.unlockedLevel = Prefs.currentLevel;
 
-                int numFullLvl = LevelManager.GetNumCurrenLevel(Prefs.currentWorld, Prefs.currentSubWorld, Prefs.currentLevel) + 1;
-                SaveStorageManager.SetInt("current_total_level", numFullLvl);
+                    int numFullLvl = LevelManager.GetNumCurrenLevel(Prefs.currentWorld, Prefs.currentSubWorld, Prefs.currentLevel) + 1;
+                    SaveStorageManager.SetInt("current_total_level", numFullLvl);
 
 
-                AnalyticsManager.OpenLevel(numFullLvl, "base");
+                    AnalyticsManager.OpenLevel(numFullLvl, "base");
+                }
                 value = true;
             }
 

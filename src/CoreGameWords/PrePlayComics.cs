@@ -102,8 +102,10 @@ namespace CoreGameWords
             {
                 sprites[i] = Sprite.Create(textures[i], new Rect(0.0f, 0.0f, textures[i].width, textures[i].height), new Vector2(0.5f, 0.5f));
             }
-            // Shows the current page, not the first, in case pages were turned during loading.
-            Image.sprite = sprites[currentPage];
+            // Shows the current page, not the first, in case pages were turned during loading; past
+            // the last page the comic is already closed.
+            if (currentPage < sprites.Length)
+                Image.sprite = sprites[currentPage];
             LoadingIndicator.gameObject.SetActive(false);
             Image.gameObject.SetActive(true);
         }

@@ -62,6 +62,13 @@ namespace Game.Tests
             Assert.Contains("Canvas/Hint/Cost = \"120\"", screen);
             Assert.Contains("Canvas/Level = \"Level 1\"", screen);
             Assert.Contains("Canvas/Coins = \"" + g.Coins() + "\"", screen);
+
+            // A coin label hidden while coins are added shows the new balance when shown again.
+            dynamic label = g.Find("FieldCurrencyBallance");
+            label.gameObject.SetActive(false);
+            g.Static("CurrencyController", "CreditBalance", 100, null, null);
+            label.gameObject.SetActive(true);
+            Assert.Contains("Canvas/Coins = \"" + g.Coins() + "\"", g.Do("show"));
         }
 
         [Fact]
@@ -151,8 +158,8 @@ namespace Game.Tests
             Assert.Equal(new[] { "___", "___" }, Lines(screen));
         }
 
-        // Rule: the last level of a chapter unlocks the next chapter (Next → chapter map); the last
-        // chapter wraps to the world's first.
+        // Rule: the last level of a chapter unlocks the next chapter (Next → chapter map); after the
+        // last chapter play wraps to the world's first and the unlock stays.
         [Fact]
         public void LevelUnlockMovesToNextChapterAndWraps()
         {
@@ -176,7 +183,7 @@ namespace Game.Tests
             }
             g.Do("wait 1.5");
             Assert.Contains("dialogs: Win", g.Do("show"));
-            Assert.Equal(new[] { 0, 0, 0, 0 }, new[] { Pref(g, "currentSubWorld"), Pref(g, "currentLevel"), Pref(g, "unlockedSubWorld"), Pref(g, "unlockedLevel") });
+            Assert.Equal(new[] { 0, 0, 2, 2 }, new[] { Pref(g, "currentSubWorld"), Pref(g, "currentLevel"), Pref(g, "unlockedSubWorld"), Pref(g, "unlockedLevel") });
         }
 
         // Rule: a replayed level neither saves nor clears level progress and unlocks nothing.
@@ -286,6 +293,16 @@ namespace Game.Tests
             g.Do("click Canvas/Hint");
             Assert.DoesNotContain("Tutorial/", g.Do("show"));
 
+            // A timed step still ends after a dialog has hidden the tutorial.
+            g = GameRun.WithConfig("{\"ab_tutorial\":\"true\"}");
+            Enter(g);
+            g.Find("Tutorial").configs[0].steps[1].waitForSeconds = 3f;
+            g.Do("click Tutorial/Background");
+            g.Do("click Canvas/Pause");
+            g.Do("key Escape");
+            g.Do("wait 4");
+            Assert.DoesNotContain("Tutorial/", g.Do("show"));
+
             // Idle for more than SmartHint.delayStart: the hint button is told to pulse.
             dynamic main = g.Static("MainController", "instance");
             object text = main.hintCostText;
@@ -319,6 +336,13 @@ namespace Game.Tests
             g.Do("click Bonus/Ok");
             Enter(g);
             g.Do("word ACT");
+            // A failed request first, which does not block the next one.
+            dynamic item = g.Static("EllaNex.Social.Share.Controller.SocialShareManager", "GetItemByID", "ask_friends");
+            string server = item.contentURL;
+            item.contentURL = server.Replace("ask_friends", "missing");
+            g.Do("click Canvas/AskFriends");
+            g.Do("wait 2");
+            item.contentURL = server;
             g.Do("click Canvas/AskFriends");
             g.Do("wait 2");
             string url = (string) g.Static("UnityEngine.Application", "lastOpenedURL");

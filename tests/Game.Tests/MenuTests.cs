@@ -88,6 +88,15 @@ namespace Game.Tests
             Assert.Equal(coins + 100, g.Coins());
             GameRun again = Home(new GameRun(g.Data), false);
             Assert.DoesNotContain("DailyBonus", again.Do("show"));
+            // Days not claimed before the game closes are paid at the next claim: here days 2 and 3.
+            GameRun later = new GameRun(GameRun.NewData());
+            later.Static("EllaNex.Saves.SaveStorageManager", "SetString", "DBonusFirstDay", DateTime.Now.AddDays(-2).ToString());
+            later.Static("EllaNex.Saves.SaveStorageManager", "SetInt", "DBonusRewarded", 1);
+            Home(later, false);
+            later = Home(new GameRun(later.Data), false);
+            coins = later.Coins();
+            later.Do("click DailyBonus/Claim");
+            Assert.Equal(coins + 150 + 200, later.Coins());
             // With no initial daily amount, a coin chest instead.
             Assert.Contains("dialogs: BonusChest", Home(GameRun.WithConfig("{\"dailyBonusInitial\": \"0\"}"), false).Do("show"));
         }
@@ -144,6 +153,8 @@ namespace Game.Tests
             Assert.Contains("Home/Version = \"build 1.0\"", home);
             Assert.Contains("Home/Pack = \"current: standart\"", home);
             Assert.Contains("Home/Brilliance = \"Brilliance 0\"", home);
+            g.Static("BrilianceController", "AddBrilliance", -3);
+            Assert.Contains("Home/Brilliance = \"Brilliance -3\"", g.Do("show"));
             Assert.Contains("Home/DebugBuild = \"debug build\"", home);
             g.Do("click Privacy");
             Assert.Equal("https://example.com/privacy", Url(g));

@@ -82,6 +82,14 @@ namespace Game.Tests
             string friends = g.Do("show");
             Assert.Contains("Content/FacebookTopUser/Send/Text = \"23h.\"", friends);
             Assert.DoesNotContain("[Canvas/Dialogs/Mail/Friends/Content/FacebookTopUser/Send]", friends);
+
+            // The collected gift is gone from the server: the next start lists only a new one.
+            g.Static(Servers, "AddAppRequest", "f2", "Bob", "gift");
+            GameRun again = LoggedIn(g.Data);
+            again.Do("click FreeCoinsOffer/Play");
+            mail = again.Do("show");
+            Assert.Contains("Gifts/FacebookTopUser/Name = \"Bob\"", mail);
+            Assert.DoesNotContain("Gifts/FacebookTopUser/Name = \"Ann\"", mail);
         }
 
         [Fact]

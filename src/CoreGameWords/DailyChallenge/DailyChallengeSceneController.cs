@@ -30,9 +30,9 @@ namespace CoreGameWords.DailyChallenge
 
                 DialogBonusChest d1 = DialogController.instance.ShowDialog(DialogType.BonusChest, DialogShow.STACK) as DialogBonusChest;
 
-                // Unity's int Random.Range leaves out the maximum, so the highest coin count shown
-                // is never drawn.
-                int count = Random.Range(DailyChallengeManager.GetMinRewardCount(), DailyChallengeManager.GetMaxRewardCount());
+                // Unity's int Random.Range leaves out the maximum, so one is added to draw the
+                // highest coin count shown.
+                int count = Random.Range(DailyChallengeManager.GetMinRewardCount(), DailyChallengeManager.GetMaxRewardCount() + 1);
   
                 // The displayed min and max are the configured limits, not the drawn count.
                 d1.SetUpBonus(5, count, CurrencyController.REASON.reward, "BonusTitle",
