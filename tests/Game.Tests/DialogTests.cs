@@ -1,3 +1,4 @@
+using System;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -83,10 +84,13 @@ namespace Game.Tests
         {
             GameRun g = MenuTests.Home(new GameRun(), false);
             Assert.Equal(0f, TimeScale(g));
+            int allClosed = 0;
+            ((dynamic) Controller(g)).onAllDialogsClosed += (Action) (() => allClosed++);
             g.Do("click DailyBonus/Claim");
             g.Do("wait 2");
             Assert.DoesNotContain("dialogs:", g.Do("show"));
             Assert.Equal(1f, TimeScale(g));
+            Assert.Equal(1, allClosed);
 
             g.Do("click Home/Play");
             g.Do("key Escape");
@@ -105,7 +109,13 @@ namespace Game.Tests
             Assert.Contains("Pause/Title", screen);
             Assert.Equal(0f, TimeScale(g));
 
+            // A dialog that replaces the Pause dialog: the Pause dialog does not come back after it.
+            g.Do("call DialogController.ShowDialog YesNo REPLACE_CURRENT");
+            g.Do("click YesNo/No");
+            Assert.DoesNotContain("dialogs:", g.Do("show"));
+
             // Leaving a scene with dialogs open: the next scene starts with time running.
+            g.Do("click Canvas/Pause");
             g.Do("click Pause/Home");
             screen = g.Do("show");
             Assert.Contains("scene: Menu", screen);

@@ -6,7 +6,7 @@ namespace EllaNex.Dialogs
 {
     /// <summary>
     /// Keeps every opened dialog in a list. Earlier ones stay hidden behind the current one and
-    /// come back in reverse order as dialogs close.
+    /// come back in reverse order as dialogs close; a replaced one is closed and dropped.
     /// </summary>
     public class DialogController : MonoBehaviour
     {
@@ -89,7 +89,11 @@ namespace EllaNex.Dialogs
                 }
                 else if (option == DialogShow.REPLACE_CURRENT)
                 {
-                    current.Hide();
+                    // The replaced dialog leaves the list and closes for good, so it does not come
+                    // back when the new one closes.
+                    current.onDialogClosed -= OnOneDialogClosed;
+                    dialogs.Remove(current);
+                    current.Close();
                 } else if (option == DialogShow.STACK)
                 {
                     current.Hide();
@@ -210,11 +214,6 @@ namespace EllaNex.Dialogs
                 // The last active dialog
                 current = null;
                 dialogs.Remove(dialog);
-
-                if (onAllDialogsClosed != null && dialogs.Count == 0)
-                {
-                    onAllDialogsClosed();
-                }                
 
                 if (dialogs.Count > 0)
                 {
