@@ -95,12 +95,12 @@ namespace EllaNex
             {
                 reloadTimer -= Time.unscaledDeltaTime;
             }
-            else
+            else if (isEnabled)
             {                
                 reloadTimer = reloadTime;
-                // Every reloadTime seconds, a preload is retried only when nothing is loaded and
-                // no request is in flight, so a failed load gets retried without stacking
-                // duplicate requests.
+                // While ads are enabled, every reloadTime seconds a preload is retried only when
+                // nothing is loaded and no request is in flight, so a failed load gets retried
+                // without stacking duplicate requests.
                 if(!interstitialLoading && !interstitialIsLoaded)
                 {
                     InterstitialPreLoad();                    
@@ -272,10 +272,17 @@ namespace EllaNex
         {
             Debug.Log ("AdMobController: OnInterstitialFailedToLoad()");
             interstitialLoading = false;
+            ((GoogleMobileAds.Api.InterstitialAd)sender).Destroy();
         }
 
         private void OnInterstitialClosed(object sender, EventArgs e)
         {
+            // The closed ad is done with; the next one has been loading since it was shown.
+            ((GoogleMobileAds.Api.InterstitialAd)sender).Destroy();
+            if (CompletedEvent != null)
+            {
+                CompletedEvent.Invoke();
+            }
         }
         
         //Interstitial
@@ -288,14 +295,9 @@ namespace EllaNex
             Debug.Log("AdMobController.ShowInterstitial()=  isLoaded= " + interstitialIsLoaded);
             if (interstitialIsLoaded == true)
             {
-                // CompletedEvent fires right after Show returns, not when the player closes the
-                // ad, and it comes before StartEvent.
+                // CompletedEvent fires when the player closes the ad (OnInterstitialClosed).
                 interstitial.Show();
 
-                if (CompletedEvent != null)
-                {
-                    CompletedEvent.Invoke();
-                }
                 // Preloading replaces the static interstitial reference with a new object while
                 // the current one is still on screen.
                 InterstitialPreLoad();

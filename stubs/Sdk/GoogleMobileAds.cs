@@ -121,6 +121,11 @@ namespace GoogleMobileAds.Api
                 }
             });
         }
+
+        public void Destroy()
+        {
+            loaded = false;
+        }
     }
 
     public class BannerView
