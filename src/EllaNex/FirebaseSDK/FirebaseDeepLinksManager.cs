@@ -23,6 +23,11 @@ namespace EllaNex.FirebaseSDK
 			
 		}
 
+		void OnDestroy ()
+		{
+			DynamicLinks.DynamicLinkReceived -= OnDynamicLink;
+		}
+
 		void OnDynamicLink(object sender, EventArgs args)
 		{
 			var evnet = args as ReceivedDynamicLinkEventArgs;

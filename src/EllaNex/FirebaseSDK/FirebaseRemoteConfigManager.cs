@@ -46,17 +46,19 @@ namespace EllaNex.FirebaseSDK
 			
 			// A zero cache expiry forces a fetch from the server on every call.
 			Task fetchTask = FirebaseRemoteConfig.FetchAsync(TimeSpan.Zero);
-			fetchTask.ContinueWith(LoadComplete);
+			fetchTask.ContinueWith(LoadComplete, TaskScheduler.FromCurrentSynchronizationContext());
 		}
 
 		/// <summary>
-		/// Runs as a task continuation, possibly off the Unity main thread, and activates even when
-		/// the fetch failed.
+		/// Runs as a task continuation on the Unity main thread, and activates even when the fetch
+		/// failed.
 		/// </summary>
 		private static void LoadComplete(Task fetchTask)
 		{
 			FirebaseRemoteConfig.ActivateFetched();
 			IsLoadedOnStart = true;
+			if (ConfigUpdatedEvent != null)
+				ConfigUpdatedEvent();
 			Instance.OnInitActions.Invoke();
 		}
 
@@ -75,7 +77,7 @@ namespace EllaNex.FirebaseSDK
 			} 
 			
 			Task fetchTask = FirebaseRemoteConfig.FetchAsync(TimeSpan.Zero);
-			fetchTask.ContinueWith(UpdateComplete);
+			fetchTask.ContinueWith(UpdateComplete, TaskScheduler.FromCurrentSynchronizationContext());
 		}
 		
 		private static void UpdateComplete(Task fetchTask)

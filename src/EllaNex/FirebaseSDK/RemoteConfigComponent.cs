@@ -31,6 +31,11 @@ namespace EllaNex.FirebaseSDK
 			
 		}
 
+		void OnDestroy ()
+		{
+			FirebaseRemoteConfigManager.ConfigUpdatedEvent -= OnConfigUpdate;
+		}
+
 		public void OnConfigUpdate()
 		{
 			SetVars();

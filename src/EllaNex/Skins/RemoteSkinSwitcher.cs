@@ -22,6 +22,11 @@ namespace EllaNex.Skins
             FirebaseRemoteConfigManager.ConfigUpdatedEvent += OnConfigUpdate;
         }
 
+        private void OnDestroy()
+        {
+            FirebaseRemoteConfigManager.ConfigUpdatedEvent -= OnConfigUpdate;
+        }
+
         public void OnConfigUpdate()
         {
             SetId();
