@@ -31,8 +31,8 @@ namespace EllaNex
 		
 		
 		/// <summary>
-		/// Calls during a load are dropped without invoking either callback, as are calls before
-		/// SetPacks.
+		/// Calls during a requested load are dropped without invoking either callback, as are calls
+		/// before SetPacks; the background prefetch of the next pack does not block them.
 		/// </summary>
 		public void GetPack(int id,  Action<Texture2D[]> successCallback, Action<string> failCallback)
 		{
@@ -62,6 +62,7 @@ namespace EllaNex
 						return;
 					}
 
+					 isLoading = true;
 					 StartCoroutine(LoadImages(_packs[i], (textures) =>
 					 {
 						 if (i < _packs.Length - 1)
@@ -159,8 +160,6 @@ namespace EllaNex
 		/// </summary>
 		private IEnumerator LoadImages(ImagePack pack, Action<Texture2D[]> successCallback, Action<string> failedCallback)
 		{
-			isLoading = true;
-			
 			var textures = new List<Texture2D>();
 
 			if (pack.isLocal)

@@ -24,7 +24,7 @@ namespace EllaNex
         { SystemLanguage.Russian, "ru-RU" },
         { SystemLanguage.Ukrainian, "ru-RU" },
         { SystemLanguage.Belarusian, "ru-RU" },
-        { SystemLanguage.Chinese, "ru-RU" },
+        { SystemLanguage.Chinese, "sc" },
         { SystemLanguage.German, "de-DE" },
         { SystemLanguage.French, "fr-FR" },
         { SystemLanguage.Spanish, "es-ES" },

@@ -249,6 +249,10 @@ namespace Game.Tests
             Assert.Equal("True", g.Do("call CraftManager.Craft chest").Trim());
             Assert.Equal("3", g.Do("call InventoryManager.GetItemCount key").Trim());
             Assert.Equal("1", g.Do("call InventoryManager.GetItemCount chest").Trim());
+            // More stars than level 2 has rewards: its three rewards, once.
+            g.Do("call LevelRewardsController.LevelReward 1 4");
+            g.Do("call LevelRewardsController.LevelReward 1 4");
+            Assert.Equal("6", g.Do("call InventoryManager.GetItemCount key").Trim());
         }
 
         // Rule: an unpaid purchase credits nothing and retires no offer.

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.IO;
 using System.Text.Json;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Game.Tests
@@ -174,6 +175,9 @@ namespace Game.Tests
             g.Do("call SkinSpriteRendererComponent.SetGraphicsById offer_night");
             Assert.Equal("offer_night", (string) sky.sprite.name);
             Assert.Contains("FreeCoinsOffer/Gift/Gift/Label = \"Gift\"", g.Do("show"));
+            // The skin applied again: its gift takes the place of the old one.
+            g.Do("call SkinGameObjectComponent.ApplyIdChange");
+            Assert.Single(Regex.Matches(g.Do("show"), "Gift/Gift/Label"));
             Assert.Contains("menu_bg_1", g.Do("call ArtSkinManager.GetBackground 3"));
         }
 

@@ -36,7 +36,7 @@ namespace EllaNex.Currency
         }
 
         /// <summary>
-        /// Overwrites the balance and reports the new total value, not a difference, as an added
+        /// Overwrites the balance and reports the difference from the old balance as an added
         /// resource; unconfigured types are ignored.
         /// </summary>
         public static void SetBalance(int currencyType, int value, string reason, string item_id = "")
@@ -44,8 +44,9 @@ namespace EllaNex.Currency
             if (IsCurrencyTypeConfigured(currencyType))
             {
                 string currency = GetCurrencyCode(currencyType);
+                int balance = GetBalance(currencyType);
                 SetBalanceValue(currencyType, value);
-                AnalyticsManager.ResourceAdd(currency, value, item_id, reason,
+                AnalyticsManager.ResourceAdd(currency, value - balance, item_id, reason,
                     SceneManager.GetActiveScene().name);
             }
         }
@@ -56,8 +57,7 @@ namespace EllaNex.Currency
         }
 
         /// <summary>
-        /// Raises BalanceChangedEvent itself, so the credit and debit paths raise it twice per
-        /// change.
+        /// Raises BalanceChangedEvent itself, once per change for every path.
         /// </summary>
         private static void SetBalanceValue(int currencyType, int value)
         {
@@ -80,7 +80,6 @@ namespace EllaNex.Currency
             string currency = GetCurrencyCode(currencyType);
             var balance = GetBalance(currencyType);
             SetBalanceValue(currencyType, balance + value);
-            if (BalanceChangedEvent != null) BalanceChangedEvent();
             if (BallanceIncreasedEvent != null) BallanceIncreasedEvent(value);
             AnalyticsManager.ResourceAdd(currency, value, item_id, reason,
                 SceneManager.GetActiveScene().name);
@@ -110,7 +109,6 @@ namespace EllaNex.Currency
             }
 
             SetBalanceValue(currencyType, balance - value);
-            if (BalanceChangedEvent != null) BalanceChangedEvent();
             if (BallanceDecreasedEvent != null) BallanceDecreasedEvent(value);
             AnalyticsManager.ResourceRemove(currency, value, item_id, reason,
                 SceneManager.GetActiveScene().name);

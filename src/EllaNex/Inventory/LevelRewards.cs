@@ -60,7 +60,7 @@ namespace EllaNex.Inventory
             for (int i = 0; i < rewardsJson.Count; i++)
             {
                 var lvlJson = (rewardsJson[i] as Dictionary<string, object>);
-                if (lvlJson["l"] == null) continue;
+                if (!lvlJson.ContainsKey("l") || lvlJson["l"] == null) continue;
 
                 LevelRewardConfig lvl = new LevelRewardConfig();
                 lvl.l =Convert.ToInt32(lvlJson["l"])-1;
@@ -102,7 +102,7 @@ namespace EllaNex.Inventory
 
                 if (rewards != null)
                 {
-                    for (int i = savedStars; i < stars;  i++)
+                    for (int i = savedStars; i < stars && i < rewards.r.Length;  i++)
                     {
                         InventoryManager.AddItem(rewards.r[i].i,rewards.r[i].a);
                     }

@@ -52,6 +52,9 @@ public class RatingsManager : MonoBehaviourSingleton<RatingsManager> {
 		string text = www.text;
 
 		List<object> score_list = Json.Deserialize(text) as List<object>;
+		if (score_list == null) {
+			return;
+		}
 
 		for(int i = 0; i < score_list.Count; i++) {
 			Dictionary<string,object> element = score_list[i] as Dictionary<string, object>;
@@ -95,7 +98,7 @@ public class RatingsManager : MonoBehaviourSingleton<RatingsManager> {
 
 		url += "auth="+auth_key;
 		url += "&uid="+uid;
-		url += "&friends="+WWW.UnEscapeURL (MiniJSON.Json.Serialize (friends)); 
+		url += "&friends="+WWW.EscapeURL (MiniJSON.Json.Serialize (friends)); 
 
 		WebRequestManager.Request(url,new Callback.EventHandlerObject(OnGetFriendsRatingsSuccessful),null,10);
 	}
@@ -107,6 +110,9 @@ public class RatingsManager : MonoBehaviourSingleton<RatingsManager> {
 		string text = www.text;
 
 		List<object> score_list = Json.Deserialize(text) as List<object>;
+		if (score_list == null) {
+			return;
+		}
 
 		for(int i = 0; i < score_list.Count; i++) {
 			Dictionary<string,object> element = score_list[i] as Dictionary<string, object>;

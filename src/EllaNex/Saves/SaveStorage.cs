@@ -109,7 +109,10 @@ public class SaveStorageManager : MonoBehaviourSingleton<SaveStorageManager>{
         queueStoragesCount--;
 		if (queueStoragesCount <= 0) {
 			queueStoragesRunned = false;
-			AllStoragesSync ();
+			// With every storage failed there is no priority storage to sync from.
+			if (priorityStorage != null) {
+				AllStoragesSync ();
+			}
 			if (!initCompleted) {
 				OnInitComleted ();
 			}

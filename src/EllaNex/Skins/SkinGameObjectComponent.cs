@@ -15,7 +15,7 @@ namespace EllaNex.Skins
         {
             if (!string.IsNullOrEmpty(Id))
                 SetGameObject(Id);
-            if (HideOnAwake)
+            if (HideOnAwake && Object != null)
                 Object.SetActive(false);
         }
 
@@ -39,6 +39,8 @@ namespace EllaNex.Skins
             var obj = MonoBehaviourSingleton<SkinManager>.Instance.GetGameObject(id);
             if (obj != null)
             {
+                if (Object != null)
+                    Destroy(Object);
                 Object = Instantiate(obj, Parent);
             }
             else
