@@ -48,7 +48,7 @@ public class DailyBonusDialog : Dialog
 		Purchaser.OnSuccessPayment += OnSuccessPayment;
 
 		isPremium = Purchaser.instance.IsAnySubscriptionActive();
-		bonusMultiplier = MonoBehaviourSingleton<ConfigController>.Instance.dailyBonusMultiplier;
+		bonusMultiplier = ConfigController.Instance.dailyBonusMultiplier;
 		
 		ConfigGrid();
 		SetElements();
@@ -111,7 +111,7 @@ public class DailyBonusDialog : Dialog
 
 	private void ConfigGrid()
 	{
-		int maxDays = MonoBehaviourSingleton<ConfigController>.Instance.dailyBonusMaxDays;
+		int maxDays = ConfigController.Instance.dailyBonusMaxDays;
 		if (MainContainer == null || BonusContainer == null || Element == null)
 		{
 			return;
@@ -126,7 +126,7 @@ public class DailyBonusDialog : Dialog
 
 	private void SetElements()
 	{
-		int maxDays = MonoBehaviourSingleton<ConfigController>.Instance.dailyBonusMaxDays;
+		int maxDays = ConfigController.Instance.dailyBonusMaxDays;
 		elementsMain = new DailyBonusElement[maxDays];
 		elementsBonus = new DailyBonusElement[maxDays];
 		elementsBonusMask = new DailyBonusElement[maxDays];
@@ -167,7 +167,7 @@ public class DailyBonusDialog : Dialog
 	private int SetContainer(RectTransform container, DailyBonusElement[] elements, int daysTotal, int currentDay, int daysRewarded, int bonusMultiplier = 1, bool isMask = false)
 	{
 		int gems = 0;
-		int prize = MonoBehaviourSingleton<ConfigController>.Instance.dailyBonusInitial * bonusMultiplier;
+		int prize = ConfigController.Instance.dailyBonusInitial * bonusMultiplier;
 		for(int i = 0; i < daysTotal; i++)
 		{
 			elements[i] = Instantiate(Element, container);
@@ -218,7 +218,7 @@ public class DailyBonusDialog : Dialog
 				}
 
 			}
-			prize += MonoBehaviourSingleton<ConfigController>.Instance.dailyBonusIncrement * bonusMultiplier;
+			prize += ConfigController.Instance.dailyBonusIncrement * bonusMultiplier;
 		}
 		return gems;
 	}
@@ -228,10 +228,10 @@ public class DailyBonusDialog : Dialog
 	/// </summary>
 	private int GetDayReward(int day, int bonusMultiplier = 1)
 	{
-		int prize = MonoBehaviourSingleton<ConfigController>.Instance.dailyBonusInitial * bonusMultiplier;
+		int prize = ConfigController.Instance.dailyBonusInitial * bonusMultiplier;
 		for (int i = 0; i < day - 1; i++)
 		{
-			prize += MonoBehaviourSingleton<ConfigController>.Instance.dailyBonusIncrement * bonusMultiplier;
+			prize += ConfigController.Instance.dailyBonusIncrement * bonusMultiplier;
 		}
 		return prize;
 	}
@@ -274,7 +274,7 @@ public class DailyBonusDialog : Dialog
 		}
 
 		// On the last day the streak keys are removed, so the next opening starts again at day 1.
-		if (currentDay >= MonoBehaviourSingleton<ConfigController>.Instance.dailyBonusMaxDays)
+		if (currentDay >= ConfigController.Instance.dailyBonusMaxDays)
 		{
 			SaveStorageManager.DeleteKey("DBonusRewarded");
 			SaveStorageManager.DeleteKey("DBonusFirstDay");

@@ -93,6 +93,6 @@ public class ExtraWordDialog : Dialog
     int CalculateExtraWordBonus()
     {
         // One BonusWordsPrize per 5 of target: a target of 10 pays 2 × prize.
-        return ((int)(extraProgress.target / 5)) * SCore.MonoBehaviourSingleton<ConfigController>.Instance.BonusWordsPrize;
+        return ((int)(extraProgress.target / 5)) * ConfigController.Instance.BonusWordsPrize;
     }
 }

@@ -40,7 +40,7 @@ public class HomeController : BaseController
 
 	private int GetSpecialLvl(DialogType type)
     {
-		foreach (var special in MonoBehaviourSingleton<ConfigController>.Instance.specialDialogs)
+		foreach (var special in ConfigController.Instance.specialDialogs)
 		{
 			if (special.dialog == type)
 			{
@@ -62,9 +62,9 @@ public class HomeController : BaseController
 
 		Debug.Log("CheckForMessagesFB start ");
 
-        if (MonoBehaviourSingleton<EllaNex.CoroutineManager>.Instance != null)
+        if (EllaNex.CoroutineManager.Instance != null)
         {
-			MonoBehaviourSingleton<EllaNex.CoroutineManager>.Instance.StartCoroutine(LoadData("https://graph.facebook.com/me/apprequests?access_token=" + AccessToken.CurrentAccessToken.TokenString, CheckForGifts));
+			EllaNex.CoroutineManager.Instance.StartCoroutine(LoadData("https://graph.facebook.com/me/apprequests?access_token=" + AccessToken.CurrentAccessToken.TokenString, CheckForGifts));
         }
     }
 
@@ -140,15 +140,15 @@ public class HomeController : BaseController
                 SaveStorageManager.HasKey("Daily_increment") &&
                 SaveStorageManager.HasKey("Daily_multiplier"))
             {
-				MonoBehaviourSingleton<ConfigController>.Instance.dailyBonusInitial = SaveStorageManager.GetInt("Daily_initial");
-				MonoBehaviourSingleton<ConfigController>.Instance.dailyBonusIncrement = SaveStorageManager.GetInt("Daily_increment");
-				MonoBehaviourSingleton<ConfigController>.Instance.dailyBonusMultiplier = SaveStorageManager.GetInt("Daily_multiplier");
+				ConfigController.Instance.dailyBonusInitial = SaveStorageManager.GetInt("Daily_initial");
+				ConfigController.Instance.dailyBonusIncrement = SaveStorageManager.GetInt("Daily_increment");
+				ConfigController.Instance.dailyBonusMultiplier = SaveStorageManager.GetInt("Daily_multiplier");
             }
         }
 
 		// A positive initial value selects the DailyBonus dialog, which waits for the purchaser to
 		// initialise. Otherwise a coin chest is shown at once.
-		if (MonoBehaviourSingleton<ConfigController>.Instance.dailyBonusInitial > 0)
+		if (ConfigController.Instance.dailyBonusInitial > 0)
         {
             if (EllaNex.Purchaser.isInitialized)
             {
@@ -160,7 +160,7 @@ public class HomeController : BaseController
         else
         {
             DialogBonusChest dialog = DialogController.instance.ShowDialog(DialogType.BonusChest, DialogShow.STACK) as DialogBonusChest;
-            int reward = MonoBehaviourSingleton<ConfigController>.Instance.CoinsForDaily;
+            int reward = ConfigController.Instance.CoinsForDaily;
             // Integer Random.Range excludes the maximum: reward 100 gives 50 to 150.
             int rand = UnityEngine.Random.Range(reward - reward / 2, reward + reward / 2 + 1);
 

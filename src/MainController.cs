@@ -34,9 +34,9 @@ public class MainController : BaseController
     {
         base.Start();
 
-        MonoBehaviourSingleton<GameController>.Instance.StartGame();
+        GameController.Instance.StartGame();
 
-        hintCostText.text = MonoBehaviourSingleton<ConfigController>.Instance.HintCost.ToString();
+        hintCostText.text = ConfigController.Instance.HintCost.ToString();
 
         // Keeps the screen awake during play. OnDestroy restores the system setting.
         Screen.sleepTimeout = SleepTimeout.NeverSleep;
@@ -51,7 +51,7 @@ public class MainController : BaseController
 		CheckForSpecialDialogs();
 
         // On a chapter's first level with comics, the popup waits until the comics close.
-        if (MonoBehaviourSingleton<ConfigController>.Instance.ab_comics && Prefs.currentLevel == 0 && MonoBehaviourSingleton<EllaNex.ComicsLoader>.Instance.ContainsChapter(Prefs.currentSubWorld + 1))
+        if (ConfigController.Instance.ab_comics && Prefs.currentLevel == 0 && EllaNex.ComicsLoader.Instance.ContainsChapter(Prefs.currentSubWorld + 1))
         {
             PrePlayComics.OnComicsClosed += ShowSpecialDialogs;
         }
@@ -77,7 +77,7 @@ public class MainController : BaseController
             if (dialog == DialogType.BonusChest)
             {
                 DialogBonusChest dialogChest = DialogController.instance.ShowDialog(DialogType.BonusChest, DialogShow.STACK) as DialogBonusChest;
-                int coins = MonoBehaviourSingleton<ConfigController>.Instance.CoinsForChapter;
+                int coins = ConfigController.Instance.CoinsForChapter;
                 // Integer Random.Range excludes the maximum: coins 40 gives 20 to 60.
                 int rand = UnityEngine.Random.Range(coins - coins/2, coins + coins/2 + 1);
                 dialogChest.SetUpBonus(5, rand, CurrencyController.REASON.reward, "ChapterBonusTitle", (coins - coins/2).ToString(),(coins + coins/2).ToString());
@@ -101,7 +101,7 @@ public class MainController : BaseController
         if (!String.IsNullOrEmpty(CPlayerPrefs.GetString("interstitialTime")))
         {
             var savedTime = DateTime.Parse(CPlayerPrefs.GetString("interstitialTime"));
-            if ((DateTime.Now - savedTime) < new TimeSpan(0, 0, MonoBehaviourSingleton<ConfigController>.Instance.timeBetweenInterstitial,0))
+            if ((DateTime.Now - savedTime) < new TimeSpan(0, 0, ConfigController.Instance.timeBetweenInterstitial,0))
             {
                 showInterstitial = false;
             }
@@ -126,7 +126,7 @@ public class MainController : BaseController
 
 
         if (!CPlayerPrefs.GetBool("isPayer", false) && StarterPackDialog.IsStarterPackEnded() &&
-            startupDiff > new TimeSpan(0, 0, MonoBehaviourSingleton<ConfigController>.Instance.timeBeforeInterstitial, 0) && showInterstitial && AdsManager.IsEnabled())
+            startupDiff > new TimeSpan(0, 0, ConfigController.Instance.timeBeforeInterstitial, 0) && showInterstitial && AdsManager.IsEnabled())
         {
             AdsManager.ShowAd(AdsManager.ADSTYPES.INTERSTITIAL);
             // The time is stored right after ShowAd. It starts the gap even if no ad actually
@@ -142,11 +142,11 @@ public class MainController : BaseController
 
 
         // With the promo flag on, the starter pack is enabled at any level.
-        if (MonoBehaviourSingleton<ConfigController>.Instance.starter_pack_promo)
+        if (ConfigController.Instance.starter_pack_promo)
         {
             StarterPackDialog.StarterPackEnable();
         }
-		else if (lastLvl >= MonoBehaviourSingleton<ConfigController>.Instance.starterPackLevel)
+		else if (lastLvl >= ConfigController.Instance.starterPackLevel)
 		{
 		    StarterPackDialog.StarterPackEnable();
 		}
@@ -170,7 +170,7 @@ public class MainController : BaseController
         int lastLvl = LevelManager.GetNumCurrenLevel(Prefs.currentWorld, Prefs.currentSubWorld, Prefs.currentLevel) + 1;
 
         // The stored flag makes this activation and countdown reset happen only once.
-        if (!CPlayerPrefs.GetBool("retentionPackIsActive", false) && lastLvl >= MonoBehaviourSingleton<ConfigController>.Instance.retentionPackLevel)
+        if (!CPlayerPrefs.GetBool("retentionPackIsActive", false) && lastLvl >= ConfigController.Instance.retentionPackLevel)
         {
             CPlayerPrefs.SetBool("retentionPackIsActive", true);
             RetentionPackDialog.ResetCountDown();
@@ -181,7 +181,7 @@ public class MainController : BaseController
     {
         int lastLvl = LevelManager.GetNumCurrenLevel(Prefs.currentWorld, Prefs.currentSubWorld, Prefs.currentLevel) + 1;
 
-        if (lastLvl == MonoBehaviourSingleton<ConfigController>.Instance.firstPromoAtLvl)
+        if (lastLvl == ConfigController.Instance.firstPromoAtLvl)
         {
         }
     }
@@ -190,16 +190,16 @@ public class MainController : BaseController
     {
         int lastLvl = LevelManager.GetNumCurrenLevel(Prefs.currentWorld, Prefs.currentSubWorld, Prefs.currentLevel) + 1;
 
-		foreach(var special in MonoBehaviourSingleton<ConfigController>.Instance.specialDialogs)
+		foreach(var special in ConfigController.Instance.specialDialogs)
 		{
 			// A matching skip rule breaks out of the whole loop, so later entries for the same
 			// level are not queued either.
 			if (special.lvl == lastLvl)
 			{
 
-				if (special.dialog == DialogType.StarterPack && MonoBehaviourSingleton<ConfigController>.Instance.starter_pack_promo)
+				if (special.dialog == DialogType.StarterPack && ConfigController.Instance.starter_pack_promo)
 					break;
-				if (special.dialog == DialogType.HowtoPlay && MonoBehaviourSingleton<ConfigController>.Instance.ab_tutorial)
+				if (special.dialog == DialogType.HowtoPlay && ConfigController.Instance.ab_tutorial)
 					break;
 					
 				if (special.dialog == DialogType.Rate && (!RateDialog.IsAvailable() || CUtils.IsGameRated() || GameLoader.alreadyShownToday.Contains(DialogType.Rate)))
@@ -218,7 +218,7 @@ public class MainController : BaseController
 
 		if (!StarterPackDialog.IsStarterPackEnded())
 		{
-			if (MonoBehaviourSingleton<ConfigController>.Instance.starter_pack_promo && !GameLoader.alreadyShownToday.Contains(DialogType.StarterPack))
+			if (ConfigController.Instance.starter_pack_promo && !GameLoader.alreadyShownToday.Contains(DialogType.StarterPack))
 			{
 				// With the promo on, level 1 only marks the pack as shown; any later level queues
 				// it.
@@ -232,7 +232,7 @@ public class MainController : BaseController
 				}
 			}
 				
-			if (lastLvl == MonoBehaviourSingleton<ConfigController>.Instance.starterPackLevel)
+			if (lastLvl == ConfigController.Instance.starterPackLevel)
 			{
 				forceShowStarterPack = true;
 			}
@@ -298,7 +298,7 @@ public class MainController : BaseController
 
     public static int GetSpecialLvl(DialogType type)
     {
-        foreach (var special in MonoBehaviourSingleton<ConfigController>.Instance.specialDialogs)
+        foreach (var special in ConfigController.Instance.specialDialogs)
         {
             if (special.dialog == type)
             {

@@ -13,13 +13,13 @@ public class WordRegionContainer : MonoBehaviour, IDragHandler
 
 		Debug.Log ("rectTopWithoutProgressBar " + rectTopWithoutProgressBar);
 
-		if (!SCore.MonoBehaviourSingleton<ConfigController>.Instance.ui_progress_bar_level)
+		if (!ConfigController.Instance.ui_progress_bar_level)
 		{
 			// A negative offsetMax.y lowers the top edge into the space a progress bar would use.
 			rt.offsetMax = new Vector2 (rt.offsetMax.x, -rectTopWithoutProgressBar);
 		}
 
-		if (!SCore.MonoBehaviourSingleton<ConfigController>.Instance.StageLevelsEnabled())
+		if (!ConfigController.Instance.StageLevelsEnabled())
 		{
 			rt.offsetMin = new Vector2 (rt.offsetMin.x, rectBottomWithoutControlBar);
 		}

@@ -18,9 +18,9 @@ namespace CoreGameWords
 			CPlayerPrefs.SetBool ("isPayer", true);
 			// Current config values are copied to storage, where SyncPlayer sends them as dini,
 			// dinc and dmul.
-			SaveStorageManager.SetInt ("Daily_initial", MonoBehaviourSingleton<ConfigController>.Instance.dailyBonusInitial);
-			SaveStorageManager.SetInt ("Daily_increment", MonoBehaviourSingleton<ConfigController>.Instance.dailyBonusIncrement);
-			SaveStorageManager.SetInt ("Daily_multiplier", MonoBehaviourSingleton<ConfigController>.Instance.dailyBonusMultiplier);
+			SaveStorageManager.SetInt ("Daily_initial", ConfigController.Instance.dailyBonusInitial);
+			SaveStorageManager.SetInt ("Daily_increment", ConfigController.Instance.dailyBonusIncrement);
+			SaveStorageManager.SetInt ("Daily_multiplier", ConfigController.Instance.dailyBonusMultiplier);
 
 
 		}

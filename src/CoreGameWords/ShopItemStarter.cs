@@ -19,7 +19,7 @@ namespace CoreGameWords
 			base.OnBuyProduct();
 
 			// The amount comes from config, not the asset, matching what the starter view shows.
-			CurrencyController.CreditBalance (MonoBehaviourSingleton<ConfigController>.Instance.starterPackCoins, CurrencyController.REASON.purchase, Purchaser.lastPurchaseMeta.productID);
+			CurrencyController.CreditBalance (ConfigController.Instance.starterPackCoins, CurrencyController.REASON.purchase, Purchaser.lastPurchaseMeta.productID);
 			
 			EffectsController.AddHugeReward();
 		}

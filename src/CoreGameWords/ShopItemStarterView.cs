@@ -25,7 +25,7 @@ namespace CoreGameWords
 
 			// Reads the same config value ShopItemStarter credits, so the label matches the
 			// purchase.
-			amount.text = MonoBehaviourSingleton<ConfigController>.Instance.starterPackCoins + LanguageManager.Get("Coins");
+			amount.text = ConfigController.Instance.starterPackCoins + LanguageManager.Get("Coins");
 
 			// The 200 % label is fixed and does not follow the configured coin amount.
 			discount.text = "200 % " + LanguageManager.Get("sale_discount");

@@ -25,7 +25,7 @@ namespace EllaNex
 			LoadConfig();
 			
 			// The loader needs the packs before any GetComics call can find a chapter.
-			MonoBehaviourSingleton<ImagePackLoader>.Instance.SetPacks(GetImagePacks());
+			ImagePackLoader.Instance.SetPacks(GetImagePacks());
 		}
 
 		/// <summary>
@@ -38,7 +38,7 @@ namespace EllaNex
 			{
 				if (e.chapter == chapter)
 				{
-					MonoBehaviourSingleton<ImagePackLoader>.Instance.GetPack(chapter, OnComicsImagesLoaded, OnGetImagesFailed);
+					ImagePackLoader.Instance.GetPack(chapter, OnComicsImagesLoaded, OnGetImagesFailed);
 					return e;
 				}
 			}

@@ -30,15 +30,15 @@ namespace EllaNex.Skins
 
         private void SetFont(string id)
         {
-            if(MonoBehaviourSingleton<SkinManager>.Instance==null)
+            if(SkinManager.Instance==null)
             {
                 SkinManager.Initialized += () => SetFont(id);
                 return;
             }
-            Text.font = MonoBehaviourSingleton<SkinManager>.Instance.GetFont(id);
+            Text.font = SkinManager.Instance.GetFont(id);
             if (!string.IsNullOrEmpty(idColorText))
             {
-                Text.color = MonoBehaviourSingleton<SkinManager>.Instance.GetColor(idColorText);
+                Text.color = SkinManager.Instance.GetColor(idColorText);
             }
         }
     }

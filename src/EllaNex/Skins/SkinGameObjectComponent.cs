@@ -31,12 +31,12 @@ namespace EllaNex.Skins
 
         private void SetGameObject(string id)
         {
-            if(MonoBehaviourSingleton<SkinManager>.Instance==null)
+            if(SkinManager.Instance==null)
             {
                 SkinManager.Initialized += () => SetGameObject(id);
                 return;
             }
-            var obj = MonoBehaviourSingleton<SkinManager>.Instance.GetGameObject(id);
+            var obj = SkinManager.Instance.GetGameObject(id);
             if (obj != null)
             {
                 if (Object != null)

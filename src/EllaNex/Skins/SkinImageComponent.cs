@@ -36,12 +36,12 @@ namespace EllaNex.Skins
 
         private void SetSprite(string id)
         {
-            if(MonoBehaviourSingleton<SkinManager>.Instance==null)
+            if(SkinManager.Instance==null)
             {
                 SkinManager.Initialized += () => SetSprite(id);
                 return;
             }
-            Image.sprite = MonoBehaviourSingleton<SkinManager>.Instance.GetSprite(id);
+            Image.sprite = SkinManager.Instance.GetSprite(id);
         }
     }
 }

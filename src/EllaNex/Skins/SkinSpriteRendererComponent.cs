@@ -28,12 +28,12 @@ namespace EllaNex.Skins
 
         private void SetSprite(string id)
         {
-            if(MonoBehaviourSingleton<SkinManager>.Instance==null)
+            if(SkinManager.Instance==null)
             {
                 SkinManager.Initialized += () => SetSprite(id);
                 return;
             }
-            Renderer.sprite = MonoBehaviourSingleton<SkinManager>.Instance.GetSprite(id);
+            Renderer.sprite = SkinManager.Instance.GetSprite(id);
         }
     }
 }
