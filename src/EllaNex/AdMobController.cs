@@ -293,7 +293,7 @@ namespace EllaNex
         public override void ShowInterstitial()
         {
             Debug.Log("AdMobController.ShowInterstitial()=  isLoaded= " + interstitialIsLoaded);
-            if (interstitialIsLoaded == true)
+            if (interstitialIsLoaded)
             {
                 // CompletedEvent fires when the player closes the ad (OnInterstitialClosed).
                 interstitial.Show();

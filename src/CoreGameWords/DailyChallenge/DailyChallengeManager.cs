@@ -242,9 +242,7 @@ namespace CoreGameWords.DailyChallenge
         {
             // Truncates toward zero, so any time later on a day gives that day's ID, and a time
             // before the start date gives negative IDs near it.
-            var days = (date - GetStartDate()).TotalDays;
-
-            return (int)days;
+            return (int)(date - GetStartDate()).TotalDays;
         }
 
         public static int GetDayIDByMonthDay(int monthID, int day)
@@ -252,18 +250,14 @@ namespace CoreGameWords.DailyChallenge
             var date = System.DateTime.Now.AddMonths(-GetMonthCount() + 1 + monthID);
 
             // Takes a zero-based day: day 0 is the 1st of the month.
-            var days = (new System.DateTime(date.Year, date.Month, 1).AddDays(day) - GetStartDate()).TotalDays;
-
-            return (int)days;
+            return (int)(new System.DateTime(date.Year, date.Month, 1).AddDays(day) - GetStartDate()).TotalDays;
         }
 
         public static System.DateTime GetDayDateById(int ID)
         {
             var date = System.DateTime.Now.AddMonths(-Instance.monthCount + 1);
 
-            var startDate = new System.DateTime(date.Year, date.Month, 1).AddDays(ID);
-
-            return startDate;
+            return new System.DateTime(date.Year, date.Month, 1).AddDays(ID);
         }
         
         public static System.DateTime GetStartDate()

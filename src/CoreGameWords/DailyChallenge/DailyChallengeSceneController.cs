@@ -24,7 +24,7 @@ namespace CoreGameWords.DailyChallenge
         {
             Debug.Log("DailyChallengeSceneController:TryShowChallengeReward " + SaveStorageManager.GetBool(DailyChallengeManager.KEY_PRIZE_GET).ToString());
 
-            if (SaveStorageManager.GetBool(DailyChallengeManager.KEY_PRIZE_GET) == true)
+            if (SaveStorageManager.GetBool(DailyChallengeManager.KEY_PRIZE_GET))
             {
                 SaveStorageManager.SetBool(DailyChallengeManager.KEY_PRIZE_GET, false);
 

@@ -83,12 +83,7 @@ namespace EllaNex.Inventory
 
         public static LevelRewardConfig GetLevelRewardConfig(int lvlID)
         {
-            var reward = levelRewards.Find(x => x.l == lvlID);
-            if (reward != null)
-            {
-                return reward;
-            }
-            return null;
+            return levelRewards.Find(x => x.l == lvlID);
         }
 
 

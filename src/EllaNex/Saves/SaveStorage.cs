@@ -181,18 +181,14 @@ public class SaveStorageManager : MonoBehaviourSingleton<SaveStorageManager>{
 		priorityStorage.SetInt (key,value?1:0);
 	}
     public static int GetInt (string key){
-		int val=priorityStorage.GetInt (key);
-        return val;
+		return priorityStorage.GetInt (key);
     }
     public static float GetFloat (string key){
-		float val=priorityStorage.GetFloat (key);
-        return val;
+		return priorityStorage.GetFloat (key);
 
     }
     public static string GetString (string key){
-		string val =priorityStorage.GetString (key);
-
-        return val;
+		return priorityStorage.GetString (key);
 
 
     }

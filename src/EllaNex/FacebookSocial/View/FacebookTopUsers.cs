@@ -51,8 +51,7 @@ namespace EllaNex.FacebookSocial.View
 
         private void OnGetFriends(List<SCore.SocialUser> _friendsList)
         {
-            var list = _friendsList;
-            StartCoroutine(CreateFriends(list));
+            StartCoroutine(CreateFriends(_friendsList));
         }
 
         public void OnSendToFriendButtonClick(string friendId)
@@ -211,8 +210,7 @@ namespace EllaNex.FacebookSocial.View
             var lastTimeSendedGift = CPlayerPrefs.GetString($"{_id}_gift");
             // Only the Hours part is shown, so 23h40m reads "23h." and anything under an hour
             // reads "0h.".
-            string send_text = $"{(DateTime.Parse(lastTimeSendedGift) + new TimeSpan(sendGiftCooldownHours, 0, 0) - DateTime.Now).Hours}h.";
-            return send_text;
+            return $"{(DateTime.Parse(lastTimeSendedGift) + new TimeSpan(sendGiftCooldownHours, 0, 0) - DateTime.Now).Hours}h.";
         }
 
         private void OnDestroy()
