@@ -6,7 +6,7 @@ using UnityEngine.UI;
 public class ButtonOpenSale : ButtonOpenDialog {
 
     public Text counter;
-	private DateTime starterRemaningDate;
+	private DateTime saleEndDate;
 	private bool saleWasEnabled = false;
 
     private void Awake() {
@@ -31,7 +31,7 @@ public class ButtonOpenSale : ButtonOpenDialog {
         // saleWasEnabled keeps the counter from reading the end date before SetDateTime has set
         // it.
         if (counter != null && gameObject.activeSelf && saleWasEnabled) {
-            TimeSpan remainigTime = starterRemaningDate - DateTime.Now;
+            TimeSpan remainigTime = saleEndDate - DateTime.Now;
             // Days are folded into hours so offers longer than a day keep counting, e.g. 1 day 3
             // hours shows 27:00:00.
             counter.text = string.Format("{0:D2}:{1:D2}:{2:D2}", remainigTime.Days * 24 + remainigTime.Hours, remainigTime.Minutes, remainigTime.Seconds);
@@ -40,7 +40,7 @@ public class ButtonOpenSale : ButtonOpenDialog {
 
     private void SetDateTime() {
         Debug.Log("ButtonOpenSale: SetDateTime");
-        starterRemaningDate = SaleManager.CurrentSale.GetDate();
+        saleEndDate = SaleManager.CurrentSale.GetDate();
         saleWasEnabled = true;
     }
 

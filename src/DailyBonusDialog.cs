@@ -166,7 +166,7 @@ public class DailyBonusDialog : Dialog
 	/// </summary>
 	private int SetContainer(RectTransform container, DailyBonusElement[] elements, int daysTotal, int currentDay, int daysRewarded, int bonusMultiplier = 1, bool isMask = false)
 	{
-		int gems = 0;
+		int coins = 0;
 		int prize = ConfigController.Instance.dailyBonusInitial * bonusMultiplier;
 		for(int i = 0; i < daysTotal; i++)
 		{
@@ -190,7 +190,7 @@ public class DailyBonusDialog : Dialog
 					elements[i].SetUp(DailyBonusElement.ElementState.Current, i + 1, prize);
 					elements[i].transform.localPosition = new Vector3(elements[i].transform.localPosition.x,
 						elements[i].transform.localPosition.y - cellSize.y / 3, elements[i].transform.localPosition.z);
-					gems += prize;
+					coins += prize;
 				}
 				else if (i < daysRewarded)
 				{
@@ -210,7 +210,7 @@ public class DailyBonusDialog : Dialog
 					{
 						elements[i].SetUp(DailyBonusElement.ElementState.Unchecked, i + 1, prize);
 					}
-					gems += prize;
+					coins += prize;
 				}
 				else
 				{
@@ -220,7 +220,7 @@ public class DailyBonusDialog : Dialog
 			}
 			prize += ConfigController.Instance.dailyBonusIncrement * bonusMultiplier;
 		}
-		return gems;
+		return coins;
 	}
 
 	/// <summary>

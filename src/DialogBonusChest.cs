@@ -41,7 +41,7 @@ public class DialogBonusChest : Dialog
         // These static subscriptions are removed in OnDestroy. Without that, the events would keep
         // a reference to this dialog after it is destroyed.
         Chest.OnChestOpened += OnChestOpened;
-        SceneManager.activeSceneChanged += RestoreCamera;
+        SceneManager.activeSceneChanged += OnActiveSceneChanged;
         DialogOverlay.OnClick += Back;
     }
 
@@ -53,7 +53,7 @@ public class DialogBonusChest : Dialog
         }
     }
 
-    private void RestoreCamera(Scene arg0, Scene arg1)
+    private void OnActiveSceneChanged(Scene arg0, Scene arg1)
     {
         Close();
     }
@@ -207,7 +207,7 @@ public class DialogBonusChest : Dialog
     private void OnDestroy()
     {
         Chest.OnChestOpened -= OnChestOpened;
-        SceneManager.activeSceneChanged -= RestoreCamera;
+        SceneManager.activeSceneChanged -= OnActiveSceneChanged;
         DialogOverlay.OnClick -= Back;
     }
 }

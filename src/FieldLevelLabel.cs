@@ -12,13 +12,13 @@ public class FieldLevelLabel : MonoBehaviour
 
     void Start()
     {
-        UpdateBalance();
+        UpdateField();
     }
 
     /// <summary>
     /// The text is built once at start and does not follow later level changes.
     /// </summary>
-    private void UpdateBalance()
+    private void UpdateField()
     {
         string text = string.Empty;
         var gameMode = GameController.GetGameMode();

@@ -82,10 +82,10 @@ public class HomeController : BaseController
         {
 			foreach (var req in request.data)
             {
-                string innerRequest = CPlayerPrefs.GetString(req.from.id);
-                if (!String.IsNullOrEmpty(innerRequest))
+                string savedDateText = CPlayerPrefs.GetString(req.from.id);
+                if (!String.IsNullOrEmpty(savedDateText))
                 {
-                    var saveDate = DateTime.Parse(innerRequest);
+                    var saveDate = DateTime.Parse(savedDateText);
 
                     // A sender stored at 10:00 on one day becomes eligible again from 10:00 the
                     // next day.

@@ -103,13 +103,13 @@ public class MailDialog : Dialog
                 string time = CPlayerPrefs.GetString(item.from.id);
                 Debug.Log("Mail id:" + item.from.id + " time:" + time);
                 // True means the gift can be collected now.
-                bool cantRecieve = true;
+                bool canReceive = true;
                 // A timestamp is stored per sender id on collection. That sender is blocked until
                 // one day after it.
                 if (!String.IsNullOrEmpty(time) && DateTime.Parse(time) + new TimeSpan(1, 0, 0, 0) > DateTime.Now)
                 {
                     Debug.Log("Mail can't be taked becouse time limit");
-                    cantRecieve = false;
+                    canReceive = false;
                 }
 
                 if (duplicates.Contains(item.from.id))
@@ -123,7 +123,7 @@ public class MailDialog : Dialog
                 view.levelText.text = "+" + ConfigController.Instance.friendGiftCoins + " " + LanguageManager.Get("Coins");
                 view.nameText.text = item.from.name;
                 StartCoroutine(LoadIcon(item.from.id, view.icon));
-                if (cantRecieve)
+                if (canReceive)
                 {
                     view.button.text = LanguageManager.Get("RecieveButton");
                     // The lambda captures this iteration's item and view, so each button credits

@@ -40,7 +40,7 @@ public class RetentionChestDialog : RetentionPackDialog
         // These static subscriptions are removed in OnDestroy, so the events hold no reference to
         // a destroyed dialog.
         Chest.OnChestOpened += OnChestOpened;
-        SceneManager.activeSceneChanged += RestoreCamera;
+        SceneManager.activeSceneChanged += OnActiveSceneChanged;
         DialogOverlay.OnClick += Back;
         int reward = RetentionPackDialog.GetReward();
         int minReward = reward / 2;
@@ -63,7 +63,7 @@ public class RetentionChestDialog : RetentionPackDialog
         }
     }
 
-    private void RestoreCamera(Scene arg0, Scene arg1)
+    private void OnActiveSceneChanged(Scene arg0, Scene arg1)
     {
         Close();
     }
@@ -201,7 +201,7 @@ public class RetentionChestDialog : RetentionPackDialog
     private void OnDestroy()
     {
         Chest.OnChestOpened -= OnChestOpened;
-        SceneManager.activeSceneChanged -= RestoreCamera;
+        SceneManager.activeSceneChanged -= OnActiveSceneChanged;
         DialogOverlay.OnClick -= Back;
     }
 }

@@ -133,9 +133,9 @@ public class ShopDialog : Dialog
             {
                 // Reads the value VideoRewardDialog.ShowVideo writes with DateTime.Now.ToString().
                 // Parse throws if the text cannot be parsed.
-                DateTime minPaying = DateTime.Parse(CPlayerPrefs.GetString("lastVideoReward"));
+                DateTime lastVideoReward = DateTime.Parse(CPlayerPrefs.GetString("lastVideoReward"));
                 // TimeSpan(days, hours, minutes, seconds), so videoCooldownMin counts minutes.
-                if (DateTime.Now - minPaying > new TimeSpan(0, 0, ConfigController.Instance.videoCooldownMin, 0))
+                if (DateTime.Now - lastVideoReward > new TimeSpan(0, 0, ConfigController.Instance.videoCooldownMin, 0))
                     canShowVideo = true;
             }
 

@@ -99,8 +99,8 @@ public class Tutorial : MonoBehaviourSingleton<Tutorial>
 
         foreach (var name in currentStep.objects)
         {
-            TutorialObject sfxObj = System.Array.Find(objects, s => s.name == name);
-            if (sfxObj != null) sfxObj.go.SetActive(value);
+            TutorialObject tutorialObject = System.Array.Find(objects, s => s.name == name);
+            if (tutorialObject != null) tutorialObject.go.SetActive(value);
         }
     }
 

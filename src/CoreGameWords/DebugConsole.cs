@@ -48,14 +48,14 @@ namespace CoreGameWords
         public void GoTolvl(InputField field)
         {
             int lvl = System.Convert.ToInt32(field.text);
-            int parse = 0;
+            int levelNumber = 0;
 
             for (int i = 0; i < LevelManager.GetNumSubWorldsInWorld(Prefs.currentWorld); i++)
             {
                 for (int j = 0; j < LevelManager.GetNumLevelsInSubworld(Prefs.currentWorld, i); j++)
                 {
-                    parse++;
-                    if (parse == lvl)
+                    levelNumber++;
+                    if (levelNumber == lvl)
                     {
                         Prefs.currentSubWorld = i;
                         Prefs.unlockedSubWorld = i;

@@ -12,14 +12,14 @@ namespace CoreGameWords
 	{
 		public void SetupView(ShopItemCoins itemCoins)
 		{
-			IAPItem itemAPI = Purchaser.instance.GetProductMetaInfo(itemCoins.productID);
+			IAPItem iapItem = Purchaser.instance.GetProductMetaInfo(itemCoins.productID);
 			Product product = Purchaser.instance.GetProductInfo(itemCoins.productID);
 			// Falls back to the manual price when the store product or its localized price is
 			// missing, and always on WebGL. For example, priceManual 0.99 with currency "USD"
 			// shows "0.99 USD".
 			if (product == null || product.metadata.localizedPriceString == string.Empty || Application.platform == RuntimePlatform.WebGLPlayer)
 			{
-				price.text = itemAPI.priceManual + " " + Purchaser.instance.priceManualCurrency;
+				price.text = iapItem.priceManual + " " + Purchaser.instance.priceManualCurrency;
 			}
 			else
 			{

@@ -12,12 +12,12 @@ namespace CoreGameWords
 	{
 		public void SetupView(ShopItemSale itemSale)
 		{
-			IAPItem itemAPI = Purchaser.instance.GetProductMetaInfo(itemSale.productID);
+			IAPItem iapItem = Purchaser.instance.GetProductMetaInfo(itemSale.productID);
 			Product product = Purchaser.instance.GetProductInfo(itemSale.productID);
 			// Same price fallback as the coins view, including WebGL.
 			if (product == null || product.metadata.localizedPriceString == string.Empty || Application.platform == RuntimePlatform.WebGLPlayer)
 			{
-				price.text = itemAPI.priceManual + " " + Purchaser.instance.priceManualCurrency;
+				price.text = iapItem.priceManual + " " + Purchaser.instance.priceManualCurrency;
 			}
 			else
 			{

@@ -12,11 +12,11 @@ namespace CoreGameWords
 	{
 		public void SetupView(ShopItemStarter itemStarterPack)
 		{
-			IAPItem itemAPI = Purchaser.instance.GetProductMetaInfo(itemStarterPack.productID);
+			IAPItem iapItem = Purchaser.instance.GetProductMetaInfo(itemStarterPack.productID);
 			Product product = Purchaser.instance.GetProductInfo(itemStarterPack.productID);
 			if (product == null || product.metadata.localizedPriceString == string.Empty || Application.platform == RuntimePlatform.WebGLPlayer)
 			{
-				price.text = itemAPI.priceManual + " " + Purchaser.instance.priceManualCurrency;
+				price.text = iapItem.priceManual + " " + Purchaser.instance.priceManualCurrency;
 			}
 			else
 			{

@@ -86,12 +86,12 @@ namespace EllaNex
 
             if (json != String.Empty)
             {
-                Dictionary<string, object> tml = Json.Deserialize(json) as Dictionary<string, object>;
+                Dictionary<string, object> response = Json.Deserialize(json) as Dictionary<string, object>;
 
                 List<Offer> notes = new List<Offer>();
-                if (tml != null && tml.ContainsKey("notify"))
+                if (response != null && response.ContainsKey("notify"))
                 {
-                    notes.AddRange(ObjToOfferList(tml["notify"]));
+                    notes.AddRange(ObjToOfferList(response["notify"]));
 
                          if (notes == null || notes.Count <= 0)
                          {

@@ -28,14 +28,14 @@ namespace CoreGameWords.DailyChallenge
             {
                 SaveStorageManager.SetBool(DailyChallengeManager.KEY_PRIZE_GET, false);
 
-                DialogBonusChest d1 = DialogController.instance.ShowDialog(DialogType.BonusChest, DialogShow.STACK) as DialogBonusChest;
+                DialogBonusChest bonusChestDialog = DialogController.instance.ShowDialog(DialogType.BonusChest, DialogShow.STACK) as DialogBonusChest;
 
                 // Unity's int Random.Range leaves out the maximum, so one is added to draw the
                 // highest coin count shown.
                 int count = Random.Range(DailyChallengeManager.GetMinRewardCount(), DailyChallengeManager.GetMaxRewardCount() + 1);
   
                 // The displayed min and max are the configured limits, not the drawn count.
-                d1.SetUpBonus(5, count, CurrencyController.REASON.reward, "BonusTitle",
+                bonusChestDialog.SetUpBonus(5, count, CurrencyController.REASON.reward, "BonusTitle",
                                         DailyChallengeManager.GetMinRewardCount().ToString(), DailyChallengeManager.GetMaxRewardCount().ToString());
              
             }

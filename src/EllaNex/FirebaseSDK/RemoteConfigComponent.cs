@@ -52,19 +52,19 @@ namespace EllaNex.FirebaseSDK
 					// An empty value leaves the field as it is, so the serialized default remains.
 					if (!string.IsNullOrEmpty(value))
 					{
-						var property = targetComponent.GetType().GetField(k.field_name, BindingFlags.Public
+						var field = targetComponent.GetType().GetField(k.field_name, BindingFlags.Public
 						                                                          | BindingFlags.NonPublic
 						                                                          | BindingFlags.Instance);
-						if (property != null)
+						if (field != null)
 						{
-							var type = property.FieldType;
+							var type = field.FieldType;
 							var typeConverter = TypeDescriptor.GetConverter(type);
 							if (typeConverter != null)
 							{
 								// A string the field type cannot parse throws here, stopping the
 								// remaining variables.
 								var v = typeConverter.ConvertFromString(value);
-								property.SetValue(targetComponent, v);
+								field.SetValue(targetComponent, v);
 							}
 						}
 					}
