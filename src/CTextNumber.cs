@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 public class CTextNumber : MonoBehaviour {
-	public int defaultValue = new int();
+	public int defaultValue = 0;
 	private int number;
 
 	/// <summary>

@@ -67,7 +67,7 @@ public class FieldLevelLabel : MonoBehaviour
                 if (showMaxLevel)
                 {
                     // The daily challenge count is fixed at three.
-                    text += " / " + 3;
+                    text += " / " + DailyChallengeManager.MAX_DAY_LEVEL;
                 }
                 break;
         }

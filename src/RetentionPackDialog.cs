@@ -57,7 +57,7 @@ public class RetentionPackDialog : Dialog
         // A missing or unparseable value leaves MinValue, and the pack is then treated as due one
         // day from now.
         DateTime.TryParse(CPlayerPrefs.GetString("retentionPackRemainingDate"), out DateTime date);
-        return date == DateTime.MinValue ? DateTime.Now.AddDays(1) : date; ;
+        return date == DateTime.MinValue ? DateTime.Now.AddDays(1) : date;
     }
     private void SetupUI()
     {

@@ -111,7 +111,7 @@ public class SlotMachineDialog : Dialog
             strip.image.uvRect = rect;
             yield return null;
         }
-        rect.y = -finalPos; ;
+        rect.y = -finalPos;
         strip.image.uvRect = rect;
         OnSpinComplete();
     }

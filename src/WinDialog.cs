@@ -75,7 +75,7 @@ public class WinDialog : Dialog
         float difference = Mathf.Abs(finishSize - startSize);
         // About 60 steps per second. An animation time of 0.5 gives 30 steps of about 0.0033 each.
         // The last step may overshoot, and Slider clamps the value to maxValue.
-        float frameTime = 0.0166666675f;
+        float frameTime = 1f / 60f;
         float maxSteps = chapterProgressAnimTime / frameTime;
         float stepValue = difference / maxSteps;
 

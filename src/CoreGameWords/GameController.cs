@@ -145,7 +145,7 @@ namespace CoreGameWords
                             BrilianceController.AddBrilliance(WordRegion.instance.GetDifficulty());
                             // Checked after CheckChallengeLevelUnlock, so it sees the raised
                             // level.
-                            if (DailyChallengeManager.GetTodayLevel() >= 3)
+                            if (DailyChallengeManager.GetTodayLevel() >= DailyChallengeManager.MAX_DAY_LEVEL)
                             {
                                 AnalyticsManager.AchievenemntUnlocked("DailyChallenge");
                                 CUtils.LoadScene(sceneChallengeMenuName, true);

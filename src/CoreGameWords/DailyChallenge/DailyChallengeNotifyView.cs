@@ -8,7 +8,7 @@ namespace CoreGameWords.DailyChallenge
         void Start()
         {
             // Hides the notice once all three of today's levels are done.
-            if (DailyChallengeManager.GetTodayLevel() >= 3)
+            if (DailyChallengeManager.GetTodayLevel() >= DailyChallengeManager.MAX_DAY_LEVEL)
             {
                 this.gameObject.SetActive(false);
             }
